@@ -1,0 +1,108 @@
+using System;
+using System.Collections;
+using System.Collections.Specialized;
+
+namespace UncleGED.Collections
+{
+	/// <summary>
+	/// Notes keyed by note ID. The hashtable makes Add refuse an ID already added.
+	/// </summary>
+	public class Notes: NameObjectCollectionBase
+	{
+		private Hashtable ht = new Hashtable(); // Extra hashtable to reject duplicate keys
+
+		private class myEnumerator:IEnumerator {
+         
+         private Notes  parent;
+         private Note  currObject;
+         private int index;
+         
+         public myEnumerator(Notes fc) {
+            parent=fc;
+         }
+         
+         /// <summary>
+         /// Count is checked on each step, and index goes back to 0 at the end so the enumerator
+         /// can be reused. Reset does nothing.
+         /// </summary>
+         public bool MoveNext() {
+            // Moves to the next element
+            if(index<parent.Count) {
+               currObject=parent[index];
+               index++;
+               return true;
+            }
+            index=0;
+            return false;
+         }
+
+         public Object Current {
+            get { return currObject; }
+         }
+
+         public void Reset() {
+         }
+      };
+
+		public Notes(){}
+
+		// Add a new Note to the collection
+		public bool Add(Note NewNote) {
+			try{
+				string key = NewNote.ID;
+				// A duplicate or null ID throws here, before BaseAdd, so the note is not stored
+				// and Add returns false.
+				ht.Add(key, null);
+				this.BaseAdd(key, NewNote);
+				return true;
+			} catch {
+				return false;
+			}
+		}
+
+		// Clear - remove all items from the collection
+		public void Clear ()
+		{
+			this.BaseClear();
+		}
+
+		// Remove item from collection given the Key
+		public void Remove (String key)
+		{
+			this.BaseRemove(key);
+		}
+     
+		// Remove item from collection given the index
+		public void Remove (int index)
+		{
+			this.BaseRemoveAt(index);
+		}
+
+		// Indexer (read/write) for accessing by name
+		public Note this[String key] {
+			get {
+				// A missing ID gives null.
+				return ((Note)(this.BaseGet(key)));
+			}
+			set {
+				// Replaces or adds an entry by key without recording the key in ht.
+				this.BaseSet(key, value);
+			}
+		}
+
+		// Indexer (read/write) for accessing by index
+		public Note this[int index] {
+			get {
+				return ((Note)(this.BaseGet(index)));
+			}
+			set {
+				this.BaseSet(index, value);
+			}
+		}
+		
+		// GetEnumerator
+		public IEnumerator GetEnumerator() {
+			return new myEnumerator(this);
+		}
+	}
+}

@@ -1,0 +1,108 @@
+using System;
+using System.Collections;
+using System.Collections.Specialized;
+
+namespace UncleGED.Collections
+{
+	/// <summary>
+	/// Sources keyed by source ID. The hashtable makes Add refuse an ID already added.
+	/// </summary>
+	public class Sources: NameObjectCollectionBase
+	{
+		private Hashtable ht = new Hashtable(); // Extra hashtable to reject duplicate keys
+
+		private class myEnumerator:IEnumerator {
+         
+         private Sources  parent;
+         private Source  currObject;
+         private int index;
+         
+         public myEnumerator(Sources fc) {
+            parent=fc;
+         }
+         
+         /// <summary>
+         /// Count is checked on each step, and index goes back to 0 at the end so the enumerator
+         /// can be reused. Reset does nothing.
+         /// </summary>
+         public bool MoveNext() {
+            // Moves to the next element
+            if(index<parent.Count) {
+               currObject=parent[index];
+               index++;
+               return true;
+            }
+            index=0;
+            return false;
+         }
+
+         public Object Current {
+            get { return currObject; }
+         }
+
+         public void Reset() {
+         }
+      };
+
+		public Sources(){}
+
+		// Add a new source to the collection
+		public bool Add(Source NewSource) {
+			try{
+				string key = NewSource.ID;
+				// A duplicate or null ID throws here, before BaseAdd, so the source is not stored
+				// and Add returns false.
+				ht.Add(key, null);
+				this.BaseAdd(key, NewSource);
+				return true;
+			} catch {
+				return false;
+			}
+		}
+
+		// Clear - remove all items from the collection
+		public void Clear ()
+		{
+			this.BaseClear();
+		}
+
+		// Remove item from collection given the Key
+		public void Remove (String key)
+		{
+			this.BaseRemove(key);
+		}
+     
+		// Remove item from collection given the index
+		public void Remove (int index)
+		{
+			this.BaseRemoveAt(index);
+		}
+
+		// Indexer (read/write) for accessing sources by name
+		public Source this[String key] {
+			get {
+				// A missing ID gives null.
+				return ((Source)(this.BaseGet(key)));
+			}
+			set {
+				// Replaces or adds an entry by key without recording the key in ht.
+				this.BaseSet(key, value);
+			}
+		}
+
+		// Indexer (read/write) for accessing sources by index
+		public Source this[int index] {
+			get {
+				return ((Source)(this.BaseGet(index)));
+			}
+			set {
+				this.BaseSet(index, value);
+			}
+		}
+		
+		// GetEnumerator
+		public IEnumerator GetEnumerator() {
+			return new myEnumerator(this);
+		}
+	}
+}
