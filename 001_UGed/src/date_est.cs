@@ -4,6 +4,7 @@ using System.IO;
 using System.Diagnostics;
 using System.Reflection;
 using ugvbtools;
+using UncleGED.Utils;
 
 
 namespace UGed
@@ -108,7 +109,7 @@ namespace UGed
 
             UGedProject UgProj = new UGedProject();
             LocalApplication LastProject = new LocalApplication();
-            StringFuncs StrFuncs = new StringFuncs();
+            StringFunctions StrFuncs = new StringFunctions();
 
             string MyAppPath = VbTools.GetAppPath();
             string logfile = MyAppPath + @"\date_est_test.log";

@@ -1,7 +1,8 @@
 using System;
 using System.IO;
+using UncleGED;
 
-namespace QuabeMex
+namespace UGed
 {
 	public partial class GedReader
 	{

@@ -1,7 +1,8 @@
 using System;
 using System.IO;
+using UncleGED.Collections;
 
-namespace QuabeMex {
+namespace UGed {
     /// <summary>	Summary description for Reader.
     ///
     ///		Goal:	To read data from .ged files and build equivalent datasets in

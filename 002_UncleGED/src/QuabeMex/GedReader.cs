@@ -1,9 +1,9 @@
 using System;
-using RssUtilities;
+using UncleGED.Collections;
 
 using GEDCOMVariant = System.String;
 
-namespace QuabeMex
+namespace UGed
 {
 	/// <summary>
 	/// GedReader Provides file access and navigation routines.

@@ -1,6 +1,8 @@
 using System;
 using System.Collections;
 using ugvbtools;
+using UncleGED;
+using UncleGED.Collections;
 
 namespace UGed  {
   public partial class GedReader {

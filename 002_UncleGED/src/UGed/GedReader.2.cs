@@ -4,6 +4,8 @@ using System.Text;
 using System.ComponentModel;
 using System.Diagnostics;
 using IranianExperts.RSS;
+using UncleGED.Collections;
+using UncleGED.Documentation;
 using System.Reflection;
 
 namespace UGed

@@ -4,7 +4,7 @@ using System.Reflection;
 using System.Diagnostics;
 using System.Net;
 
-using UGedTools;
+using UncleGED.Collections;
 
 namespace UGed
 {

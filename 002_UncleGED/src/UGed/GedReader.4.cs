@@ -2,7 +2,7 @@ using System;
 using System.IO;
 using System.Net;
 
-using RSS;
+using UncleGED.Collections;
 
 namespace UGed
 {

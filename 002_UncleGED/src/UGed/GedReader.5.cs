@@ -5,7 +5,7 @@ using System.Xml.XPath;
 using System.Xml.Xsl;
 using System.Xml.Schema;
 using System.Collections;
-using RssUtilities;
+using UncleGED.Collections;
 namespace UGed
 {
 	public partial class GedReader	{

@@ -5,6 +5,7 @@ using System.Security.Cryptography;
 using System.Reflection;
 using System.Diagnostics;
 using System.Collections;  
+using UncleGED.Collections;
 
 namespace UGed
 {

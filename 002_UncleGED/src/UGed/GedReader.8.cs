@@ -3,6 +3,7 @@ using System.IO;
 using System.Net;
 using System.Collections;
 using System.Collections.Generic;
+using UncleGED.Collections;
 
 namespace UGed
 {
@@ -408,7 +409,7 @@ namespace UGed
                         {
                             sWife = "?";
                         }
-                        if (m_cfg.PageStyle == (short)PageStyle.Traditional)
+                        if (m_cfg.PageStyle == 0)
                         {
                             sUrl = sf.Right(MyFamilies[i].ID, sf.Len(MyFamilies[i].ID) - 2);
                             n = Convert.ToInt32(sf.Left(sUrl, sf.Len(sUrl) - 1));

@@ -1,10 +1,9 @@
 using System;
 using System.IO;
 
-using RSSUtilities;
+using UncleGED.Collections;
 using System.Xml.XPath;
 
-using UGeDAPI;
 
 namespace UGed
 {
@@ -889,7 +888,7 @@ namespace UGed
                                 sWife = "?";
                             }
                             // Adjust for Family Page names
-                            if (m_cfg.PageStyle == UGedProject.PageStyles.Simple)
+                            if (m_cfg.PageStyle == 0)
                             {
                                 string vertFamID;
                                 int iFamID;

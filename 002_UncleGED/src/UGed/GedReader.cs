@@ -7,7 +7,9 @@ namespace UGed
 	using System.Collections.Generic;
 
 	using ugvbtools;
-	using rssutilities;
+	using UncleGED.Collections;
+	using UncleGED.Utils;
+	using UncleGED.Documentation;
 
 public	partial class GedReader
 	{
@@ -24,7 +26,7 @@ public	partial class GedReader
 		private string			_sFile;
 		private bool			_bStart;
 		private	HtmlHelp		_HtmlHelp = new HtmlHelp();
-		private	StringFuncs		sf = new StringFuncs();
+		private	StringFunctions		sf = new StringFunctions();
 		private	string			_srcTarget = "_self";
 		public	Individuals		MyIndividuals;
 		public	Children		MyChildren;
@@ -33,7 +35,7 @@ public	partial class GedReader
 		public	Notes			MyNotes;
 		public	Surnames		MySurnames;
 		public	Gendices		MyGendices;
-		public	FileInfo		MyFileInfo;
+		public	GedcomFileInfo	MyFileInfo;
 		public TimeLineEntries	MyTimeLineEntries;
 		public Locations		MyLocations;
 		public Occupations		MyOccupations;
@@ -265,7 +267,7 @@ public	partial class GedReader
 			MySources		= new Sources();
 			MyNotes			= new Notes();
 			MySurnames		= new Surnames();
-			MyFileInfo		= new FileInfo();
+			MyFileInfo		= new GedcomFileInfo();
 			MyTimeLineEntries = new TimeLineEntries();
 			MyLocations		= new Locations();
 			MyOccupations	= new Occupations();

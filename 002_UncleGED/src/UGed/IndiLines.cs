@@ -1,6 +1,6 @@
 using System.Collections;
 using System.Collections.Specialized;
-using RssUtilities;
+using UncleGED.Collections;
 
 namespace UGed
 {

@@ -1,7 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Specialized;
-using RssUtilities;
+using UncleGED.Collections;
 
 namespace UGed
 {

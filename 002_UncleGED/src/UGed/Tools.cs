@@ -1,5 +1,6 @@
 using System;
 using System.Diagnostics;
+using UncleGED.Utils;
 
 namespace UGed
 {
@@ -29,7 +30,7 @@ namespace UGed
             // overwrite the outputs left by the one before.
             int sLen, i;
             string sSlashYear = "0"; // old style with date like 3 Feb 1776/7
-            StringFuncs sf = new StringFuncs();
+            StringFunctions sf = new StringFunctions();
 
             // Every output is reset first, so a caller's ref variables never keep values from an
             // earlier call. A zero OLE date and a zero year mean that no date was found.

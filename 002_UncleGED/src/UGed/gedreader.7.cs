@@ -1,12 +1,7 @@
 using System;
 using System.Collections;
 using System.IO;
-using RssUtilities;
-using UgFileBase;
-using UGedNotes;
-using UGedProj;
-using UgPicture;
-using xUGParser;
+using UncleGED.Collections;
 
 namespace UGed
 {
@@ -292,7 +287,7 @@ public partial class GedReader
             Output.WriteLine("<h2>Table of Contents</h2>");
             Output.WriteLine("<ul>");
 
-            if (m_cfg.PageStyle == UGedProject.eFamilyPageStyle.pgStandard)
+            if (m_cfg.PageStyle == 0)
             	{
                 	// FirstFamily is padded to three digits. For example, prefix "fam" and 7 give
                 	// "fam007" + _pext. Values of 1000 or more get more digits.

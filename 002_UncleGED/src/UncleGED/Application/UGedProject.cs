@@ -27,8 +27,8 @@ namespace UncleGED.Application
         /// Built from the user folder when the object is constructed, so a project loaded from XML
         /// keeps its saved path in place of this default.
         /// </summary>
-        public string GedcomPath = UncleGED.Utils.FolderMethods.GetUserPath() + "\\gedcom";
-        public string HtmlPath = UncleGED.Utils.FolderMethods.GetUserPath() + "\\html";
+        public string GedcomPath = ugvbtools.VbTools.GetUserPath() + "\\gedcom";
+        public string HtmlPath = ugvbtools.VbTools.GetUserPath() + "\\html";
         /// <summary>
         /// A fixed default folder; it only matters when DoCompileHtml is set.
         /// </summary>

@@ -40,7 +40,7 @@ namespace UncleGED.Collections
     #endregion
 
     #region "class Gendex"
-    internal class Gendex
+    public class Gendex
     {
 
         private string _pageUrl = "";
@@ -95,7 +95,7 @@ namespace UncleGED.Collections
     #endregion
 
     #region "class IndiLine"
-    internal class IndiLine
+    public class IndiLine
     {
         private string _individualid = "";
         public string IndividualID
@@ -116,7 +116,7 @@ namespace UncleGED.Collections
     #endregion
 
     #region "class TimeLine"
-    internal class TimeLine
+    public class TimeLine
     {
         private int mvarYear;
         public int TheYear
