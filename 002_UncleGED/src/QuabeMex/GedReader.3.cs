@@ -453,9 +453,9 @@ namespace UGed {
             int famIdx;
             int indiIdx;
 
-            // Anyone whose birth year is at least the current year minus BirthCutOffYears counts
-            // as probably living. For example, with BirthCutOffYears = 100, anyone born within the
-            // last hundred years is dropped.
+            // Anyone born after the current year minus BirthCutOffYears counts as probably living.
+            // For example, with BirthCutOffYears = 100, anyone born within the last hundred years
+            // is dropped.
             int cutOff = DateTime.Now.Year - m_cfg.BirthCutOffYears;
             FireStatusMessage("Excluding living individuals born after " + cutOff.ToString() + "....");
 
@@ -467,7 +467,7 @@ namespace UGed {
                         IsRelationship, ref LifeYears);
                     // The year compared here may come from estimated "(calc)" text written by
                     // EstimateBirthDates, not only from a recorded date.
-                    if (year >= cutOff) {
+                    if (year > cutOff) {
 
                         //	Set reference to "?" in each FAM that references this individual
                         if (MyIndividuals[indiIdx].FamList.Count > 0) {

@@ -710,6 +710,7 @@ namespace UGed
 								case LifeEvent.EventTypes.etBurial:
 									if (RecType == RecordTypes.rtINDI)
 									{
+										MyIndividuals[_xrefid].BurialDateText = temp;
 										MyIndividuals[_xrefid].LifeEvents[_xrefid + _currevent.ToString()].EventDateString = temp;
 									}
 									break;
@@ -789,6 +790,7 @@ namespace UGed
 								case LifeEvent.EventTypes.etBaptism:
 									if (RecType == RecordTypes.rtINDI)
 									{
+										MyIndividuals[_xrefid].BaptismDateText = temp;
 										MyIndividuals[_xrefid].LifeEvents[_xrefid + _currevent.ToString()].EventDateString = temp;
 									}
 									break;

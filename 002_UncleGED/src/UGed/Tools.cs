@@ -63,7 +63,7 @@ namespace UGed
 
             if (sLen > 1)
             {
-                for (i = sLen; i <= 1; i--)
+                for (i = sLen; i >= 1; i--)
                 {
                     if ((sf.Mid(sDateText, i, 1) == "/") || (sf.Mid(sDateText, i, 1) == @"\"))
                     {
