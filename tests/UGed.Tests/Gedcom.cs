@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Text.RegularExpressions;
 using UGed;
 using Xunit;
 
@@ -22,6 +23,33 @@ namespace UGed.Tests
             proj.HtmlPath = Path.Combine(dir, "html");
             Directory.CreateDirectory(proj.HtmlPath);
             return proj;
+        }
+
+        public static GedReader ReadSample(UGedProject proj)
+        {
+            string file = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data", "sample.ged");
+            GedReader gr = new GedReader(proj, new LocalApplication(), file);
+            Assert.True(gr.ProcessGedComFile(file, true));
+            return gr;
+        }
+
+        /// <summary>Every link between the pages of a site, anchors included, points to a page that was written.</summary>
+        public static void AssertLinksResolve(string site)
+        {
+            foreach (string page in Directory.GetFiles(site, "*.htm*"))
+            {
+                foreach (Match m in Regex.Matches(File.ReadAllText(page), "href=\"([^\"]*)\""))
+                {
+                    string href = m.Groups[1].Value;
+                    if (href.StartsWith("http:") || href.StartsWith("mailto:") || href.StartsWith("#"))
+                        continue;
+                    string[] parts = href.Split('#');
+                    string target = Path.Combine(site, parts[0]);
+                    Assert.True(File.Exists(target), Path.GetFileName(page) + " links " + href);
+                    if (parts.Length > 1)
+                        Assert.Matches("(name|id)=\"" + Regex.Escape(parts[1]) + "\"", File.ReadAllText(target));
+                }
+            }
         }
 
         public static GedReader Read(string records, UGedProject proj = null)

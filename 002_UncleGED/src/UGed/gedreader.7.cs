@@ -317,7 +317,7 @@ public partial class GedReader
                 if (m_cfg.FamFilePrefix == "fam")
                   Output.WriteLine("<li><a href=" + q + "stats" + _pext + q + ">Statistics</a>");
                else
-                  Output.WriteLine("<li><a href=" + q + m_cfg.FamFilePrefix + "_stats.htm" + q + ">Statistics</a>");
+                  Output.WriteLine("<li><a href=" + q + m_cfg.FamFilePrefix + "_stats" + _pext + q + ">Statistics</a>");
                   
            
             if (m_cfg.CreateChronoPage) 
