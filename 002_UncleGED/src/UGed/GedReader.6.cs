@@ -353,7 +353,7 @@ namespace UGed
                         // Names are escaped, so the first '<' is the one that opens tdNameLnkEnd,
                         // and the text before it is the name.
                         iRef = cbTitle.IndexOf("<");
-                        sName = sf.Trim(sf.Left(cbTitle, iRef - 1));
+                        sName = sf.Trim(sf.Left(cbTitle, iRef));
                         _HtmlHelp.AddFileToIndex(sName, Url);
                     }
                 }

@@ -266,8 +266,8 @@ namespace UncleGED.Documentation
             Process myProcess = new Process();
             try
             {
-                // The paths are quoted so that spaces in them survive.
-                myProcess.StartInfo.FileName = '"' + mvarHtmlHelpCompiler + '"'; // e.g., "c:\Program Files\HTML Help Workshop\hhc.exe";
+                // The argument is quoted so that spaces in it survive.
+                myProcess.StartInfo.FileName = mvarHtmlHelpCompiler; // e.g., c:\Program Files\HTML Help Workshop\hhc.exe
                 myProcess.StartInfo.Arguments = '"' + PathToProjectFile() + '"';
                 myProcess.StartInfo.CreateNoWindow = true;
                 myProcess.Start();
