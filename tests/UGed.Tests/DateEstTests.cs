@@ -50,5 +50,15 @@ namespace UGed.Tests
             Assert.Equal(1, Run(Gedcom.NewFolder(), "", out output));
             Assert.Contains("Usage: date_est.exe gedcom_file", output);
         }
+
+        [Fact]
+        public void MissingConfigurationGivesDefaultsWrittenToDefaultUgproj()
+        {
+            string dir = Gedcom.NewFolder();
+            string output;
+            Assert.NotEqual(0, Run(dir, "nothere.ged", out output));
+            Assert.Contains("<ProjectName>New Uncle GED Project</ProjectName>", File.ReadAllText(Path.Combine(dir, "default.ugproj")));
+            Assert.Contains("<GedComFile>nothere.ged</GedComFile>", File.ReadAllText(Path.Combine(dir, "_dateest.ugproj")));
+        }
     }
 }
