@@ -27,7 +27,11 @@ namespace UGed.Tests
 
         public static GedReader ReadSample(UGedProject proj)
         {
-            string file = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data", "sample.ged");
+            return ReadFile(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data", "sample.ged"), proj);
+        }
+
+        private static GedReader ReadFile(string file, UGedProject proj)
+        {
             GedReader gr = new GedReader(proj, new LocalApplication(), file);
             Assert.True(gr.ProcessGedComFile(file, true));
             return gr;
@@ -59,9 +63,7 @@ namespace UGed.Tests
                 proj = Project(dir);
             string file = Path.Combine(dir, "test.ged");
             File.WriteAllText(file, "0 HEAD\n1 CHAR UTF-8\n" + records.Replace("|", "\n") + "\n0 TRLR\n");
-            GedReader gr = new GedReader(proj, new LocalApplication(), file);
-            Assert.True(gr.ProcessGedComFile(file, true));
-            return gr;
+            return ReadFile(file, proj);
         }
     }
 }
