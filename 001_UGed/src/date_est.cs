@@ -44,9 +44,9 @@ namespace UGed
             catch
             {
                 rc = new UGedProject();
-                // Any failure, including a malformed file, falls through to here and overwrites
-                // the existing file with defaults, so unreadable settings are lost.
-                SaveProject(projectFile, rc);
+                // Only a missing file is created; an existing file that can't be read is kept.
+                if (!File.Exists(projectFile))
+                    SaveProject(projectFile, rc);
             }
             return rc;
         }
@@ -83,9 +83,10 @@ namespace UGed
             {
                 // Create a new Settings file if needed....
                 rc = new LocalApplication();
-                // As with projects, a corrupt settings file is replaced by defaults; if the save
-                // itself throws, the exception escapes to the caller.
-                SaveSettings(SettingsFile, rc);
+                // As with projects, only a missing settings file is created; if the save itself
+                // throws, the exception escapes to the caller.
+                if (!File.Exists(SettingsFile))
+                    SaveSettings(SettingsFile, rc);
             }
             return rc;
         }
@@ -154,8 +155,7 @@ namespace UGed
                 Tools.Logit("Reading Configuration from...");
                 Tools.Logit(p_ConfigFile);
                 UgProj = LoadXmlSettings(p_ConfigFile);
-                // LoadXmlSettings returns a fresh default on any read error, so this else branch
-                // is reached only if deserializing yields null.
+                // LoadXmlSettings returns null when the config file exists but can't be read.
                 if (UgProj != null)
                 {
                     UgProj.GedComFile = sGedComFile;
@@ -207,9 +207,9 @@ namespace UGed
             }
 
             // Runs even after a failure, so the config file is rewritten with whatever UgProj
-            // holds, including the GedComFile set from the command line; save errors are ignored
-            // so the log still gets closed.
-            try { SaveXmlSettings(p_ConfigFile, UgProj); }
+            // holds, including the GedComFile set from the command line, unless it could not be
+            // read; save errors are ignored so the log still gets closed.
+            try { if (UgProj != null) SaveXmlSettings(p_ConfigFile, UgProj); }
             catch { };
 
             g_sw.Close();
@@ -262,12 +262,12 @@ namespace UGed
             }
             catch
             {
-                // Create a new configuration file if needed....
+                // Create a new configuration file if needed; an existing one that can't be read
+                // is kept, and null is returned.
+                if (File.Exists(sXmlConfig))
+                    return null;
                 rc = new UGedProject();
-                // The default is written to a fixed name, not to sXmlConfig, so a missing or
-                // unreadable config is recreated on every run until Main's final save writes
-                // sXmlConfig.
-                SaveXmlSettings(@"default.ugproj", rc);
+                SaveXmlSettings(sXmlConfig, rc);
             }
             return rc;
         }

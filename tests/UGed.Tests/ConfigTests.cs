@@ -23,12 +23,16 @@ namespace UGed.Tests
         }
 
         [Fact]
-        public void UnreadableProjectGivesDefaultsAndIsRewritten()
+        public void UnreadableProjectGivesDefaultsAndIsKept()
         {
             string file = Path.Combine(Gedcom.NewFolder(), "p.ugproj");
             File.WriteAllText(file, "not a project");
 
             Assert.Equal("New Uncle GED Project", ConfigReader.LoadProject(file).ProjectName);
+            Assert.Equal("not a project", File.ReadAllText(file));
+
+            File.Delete(file);
+            ConfigReader.LoadProject(file);
             Assert.Contains("<ProjectName>New Uncle GED Project</ProjectName>", File.ReadAllText(file));
         }
 

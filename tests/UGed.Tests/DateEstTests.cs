@@ -52,13 +52,20 @@ namespace UGed.Tests
         }
 
         [Fact]
-        public void MissingConfigurationGivesDefaultsWrittenToDefaultUgproj()
+        public void MissingConfigurationIsMadeAndAnUnreadableOneKept()
         {
             string dir = Gedcom.NewFolder();
             string output;
             Assert.NotEqual(0, Run(dir, "nothere.ged", out output));
-            Assert.Contains("<ProjectName>New Uncle GED Project</ProjectName>", File.ReadAllText(Path.Combine(dir, "default.ugproj")));
-            Assert.Contains("<GedComFile>nothere.ged</GedComFile>", File.ReadAllText(Path.Combine(dir, "_dateest.ugproj")));
+            string config = File.ReadAllText(Path.Combine(dir, "_dateest.ugproj"));
+            Assert.Contains("<ProjectName>New Uncle GED Project</ProjectName>", config);
+            Assert.Contains("<GedComFile>nothere.ged</GedComFile>", config);
+            Assert.False(File.Exists(Path.Combine(dir, "default.ugproj")));
+
+            File.WriteAllText(Path.Combine(dir, "_dateest.ugproj"), "not a project");
+            Assert.NotEqual(0, Run(dir, "nothere.ged", out output));
+            Assert.Contains("Error Processing XML config file!", output);
+            Assert.Equal("not a project", File.ReadAllText(Path.Combine(dir, "_dateest.ugproj")));
         }
     }
 }

@@ -24,9 +24,10 @@ namespace UGed.Tests
         // wife's death 1860 caps the husband's birth at 1860 less MinMarrAge
         [InlineData("0 @I1@ INDI|1 SEX M|1 FAMS @F1@|0 @I2@ INDI|1 SEX F|1 BIRT|2 DATE 1830|1 DEAT|2 DATE 1860|1 FAMS @F1@|"
             + "0 @F1@ FAM|1 HUSB @I1@|1 WIFE @I2@", 1820, 1840)]
-        // a child born 1880: the parent is born MinChildBirth (20) years before
+        // a child born 1880: the parent is born MinChildBirth (20) years before at the latest and
+        // MaxLivingAge (75) years before at the earliest
         [InlineData("0 @I1@ INDI|1 SEX M|1 FAMS @F1@|0 @I2@ INDI|1 SEX M|1 BIRT|2 DATE 1880|1 FAMC @F1@|"
-            + "0 @F1@ FAM|1 HUSB @I1@|1 CHIL @I2@", 1860, 1860)]
+            + "0 @F1@ FAM|1 HUSB @I1@|1 CHIL @I2@", 1805, 1860)]
         public void ConstraintsBoundTheBirthYear(string records, int min, int max)
         {
             GedReader gr = Gedcom.Read(records);
@@ -55,6 +56,8 @@ namespace UGed.Tests
         [InlineData("BEF 1850", 1850, true, 4)]
         [InlineData("AFT 1850", 1850, true, 5)]
         [InlineData("between 1850 and 1860 (calc)", 1850, true, 6)]
+        [InlineData("BET 1850 AND 1860", 1850, true, 6)]
+        [InlineData("bet. 1850 and 1860", 1850, true, 6)]
         [InlineData("3 FEB 1776/7", 1776, true, 1)]
         public void GetDatesReadsTheYearAndQualifier(string text, int year, bool about, int style)
         {
@@ -62,6 +65,13 @@ namespace UGed.Tests
             int y = -1, s = -1;
             bool a = !about;
             Tools.GetDates(text, ref dt, ref y, ref a, ref s);
+            Assert.Equal(year, y);
+            Assert.Equal(about, a);
+            Assert.Equal(style, s);
+
+            // The other version's copy reads dates the same way.
+            y = -1; s = -1; a = !about;
+            UncleGED.Utils.Tools.GetDates(text, ref dt, ref y, ref a, ref s);
             Assert.Equal(year, y);
             Assert.Equal(about, a);
             Assert.Equal(style, s);

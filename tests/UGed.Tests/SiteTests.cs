@@ -1,4 +1,5 @@
 using System.IO;
+using System.Text.RegularExpressions;
 using Xunit;
 
 namespace UGed.Tests
@@ -41,6 +42,8 @@ namespace UGed.Tests
             foreach (string name in new[] { "index", "sources", "surnames", "stats", "chrono" })
                 Assert.Contains("href=\"family.css\"", Page(proj, name + ".htm"));
             Assert.True(File.Exists(Path.Combine(proj.HtmlPath, "family.css")));
+            // Mary and Ellen have no birth place: two of eight people.
+            Assert.Matches(@"% Missing Birth Place:</td>\s*<td[^>]*>25\.00</td>", Page(proj, "stats.htm"));
             Assert.Empty(Directory.GetFiles(proj.HtmlPath, "p1.*"));
             Gedcom.AssertLinksResolve(proj.HtmlPath);
         }
@@ -67,6 +70,39 @@ namespace UGed.Tests
         }
 
         [Fact]
+        public void TextFromTheFileIsWrittenEscapedOnceAndWhole()
+        {
+            UGedProject proj = Gedcom.Project(Gedcom.NewFolder());
+            proj.Privacy = false;
+            proj.PageStyle = 1;
+            GedReader gr = Gedcom.Read("0 @I1@ INDI|1 NAME Ann /Lee/|1 SEX F|1 OCCU Weaver & <i>master</i>|1 SOUR @S1@|"
+                + "1 FAMS @F1@|0 @F1@ FAM|1 WIFE @I1@|0 @S1@ SOUR|1 TITL Registers {1837}", proj);
+            gr.SaveAsHTM();
+            string occupation = "Weaver &amp; &lt;i&gt;master&lt;/i&gt;";
+            Assert.Contains(occupation, Page(proj, "p1.html"));
+            Assert.Contains("Registers {1837}</a>", Page(proj, "p1.html"));
+            Assert.Contains("<h2>" + occupation + "</h2>", Page(proj, "occupations.html"));
+            proj.PageStyle = 0;
+            gr.SaveAsHTM();
+            Assert.Contains(occupation, Page(proj, "fam001.html"));
+            Assert.DoesNotContain("&amp;amp;", Page(proj, "fam001.html"));
+        }
+
+        [Fact]
+        public void OccupationsAndPlacesAreListedUnderOneHeadingEach()
+        {
+            UGedProject proj = Gedcom.Project(Gedcom.NewFolder());
+            proj.Privacy = false;
+            proj.PageStyle = 1;
+            string records = "0 @I99@ INDI|1 NAME Bo /Lee/|1 BIRT|2 PLAC Bathampton|1 OCCU Farmboy";
+            for (int i = 1; i <= 16; i++)
+                records += "|0 @I" + i + "@ INDI|1 NAME Ann /Lee/|1 BIRT|2 PLAC Bath|1 OCCU Farm";
+            Gedcom.Read(records, proj).SaveAsHTM();
+            Assert.Single(Regex.Matches(Page(proj, "occupations.html"), "<h2>Farm</h2>"));
+            Assert.Single(Regex.Matches(Page(proj, "locations.html"), ">Bath</a>"));
+        }
+
+        [Fact]
         public void FamilyPagesAreNamedFromTheFamilyNumber()
         {
             UGedProject proj = Gedcom.Project(Gedcom.NewFolder());
@@ -87,6 +123,7 @@ namespace UGed.Tests
         [InlineData("EST 1850", "1850 (est)")]
         [InlineData("CAL 1850", "1850 (calc)")]
         [InlineData("BET 1850 AND 1860", "bet. 1850 and 1860")]
+        [InlineData("BETWEEN 1850 AND 1860", "bet. 1850 and 1860")]
         [InlineData("BET MAR 1850 AND OCT 1860", "bet. March, 1850 and October, 1860")]
         public void DatesAreWrittenWithTheProjectsQualifiers(string gedcomDate, string text)
         {

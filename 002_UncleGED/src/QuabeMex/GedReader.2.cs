@@ -223,40 +223,39 @@ namespace UGed
 			}
 
 			
-			// These values are fractions of all individuals, not multiplied by 100. For example, 3
-			// missing out of 12 gives 0.25. With no individuals, float 0/0 yields NaN rather than
-			// throwing.
-			fValue = (float) missingbirthdateCount / (float) MyIndividuals.Count;
+			// These values are percentages of all individuals. For example, 3 missing out of 12
+			// gives 25. With no individuals, float 0/0 yields NaN rather than throwing.
+			fValue = (float) missingbirthdateCount * 100 / (float) MyIndividuals.Count;
 			sw.WriteLine("<tr>");
 			sw.WriteLine("<td width=" + wquote + "25%" + wquote + "> % Missing BirthDates:</td>");
 			sw.WriteLine("<td width=" + wquote + "75%" + wquote + ">" + fValue.ToString("#,##0.00;;;Nil") + "</td>");
 			sw.WriteLine("</tr>");
 
-			fValue = (float) partialbirthdateCount / (float) MyIndividuals.Count;
+			fValue = (float) partialbirthdateCount * 100 / (float) MyIndividuals.Count;
 			sw.WriteLine("<tr>");
 			sw.WriteLine("<td width=" + wquote + "25%" + wquote + "> % Partial BirthDates:</td>");
 			sw.WriteLine("<td width=" + wquote + "75%" + wquote + ">" + fValue.ToString("#,##0.00;;;Nil") + "</td>");
 			sw.WriteLine("</tr>");
 
-			fValue = (float) missingbirthplaceCount / (float) MyIndividuals.Count;
+			fValue = (float) missingbirthplaceCount * 100 / (float) MyIndividuals.Count;
 			sw.WriteLine("<tr>");
 			sw.WriteLine("<td width=" + wquote + "25%" + wquote + "> % Missing Birth Place:</td>");
 			sw.WriteLine("<td width=" + wquote + "75%" + wquote + ">" + fValue.ToString("#,##0.00;;;Nil") + "</td>");
 			sw.WriteLine("</tr>");
 
-			fValue = (float) missingdeathdateCount / (float) MyIndividuals.Count;
+			fValue = (float) missingdeathdateCount * 100 / (float) MyIndividuals.Count;
 			sw.WriteLine("<tr>");
 			sw.WriteLine("<td width=" + wquote + "25%" + wquote + "> % Missing Death Dates:</td>");
 			sw.WriteLine("<td width=" + wquote + "75%" + wquote + ">" + fValue.ToString("#,##0.00;;;Nil") + "</td>");
 			sw.WriteLine("</tr>");
 
-			fValue = (float) partialdeathdateCount / (float) MyIndividuals.Count;
+			fValue = (float) partialdeathdateCount * 100 / (float) MyIndividuals.Count;
 			sw.WriteLine("<tr>");
 			sw.WriteLine("<td width=" + wquote + "25%" + wquote + "> % Partial Death Dates::</td>");
 			sw.WriteLine("<td width=" + wquote + "75%" + wquote + ">" + fValue.ToString("#,##0.00;;;Nil") + "</td>");
 			sw.WriteLine("</tr>");
 
-			fValue = (float) missingdeathplaceCount / (float) MyIndividuals.Count;
+			fValue = (float) missingdeathplaceCount * 100 / (float) MyIndividuals.Count;
 			sw.WriteLine("<tr>");
 			sw.WriteLine("<td width=" + wquote + "25%" + wquote + "> % Missing Death Place:</td>");
 			sw.WriteLine("<td width=" + wquote + "75%" + wquote + ">" + fValue.ToString("#,##0.00;;;Nil") + "</td>");

@@ -225,7 +225,7 @@ namespace UGed {
 
                                             if (indi.MinBirthYear < year - _MaxLivingAge) {
                                                 indi.MinBirthYear = SetMinYear(indi.MinBirthYear,
-                                                    year - _MinChildBirth);
+                                                    year - _MaxLivingAge);
                                                 FireDebugMessage("Constraint 14a:" + year.ToString() + ":" +
                                                     indi.MinBirthYear + ":" + indi.MaxBirthYear +
                                                     " " + indi.ID + ":" + indi.Forenames + " " +
@@ -411,10 +411,10 @@ namespace UGed {
                         }
                     }
 
-                    // Runs for every individual on every pass, including those with recorded
-                    // births. It sets DidEstimate, so those people also enter the estimation block
-                    // on the next pass.
-                    if (indi.MinBirthYear < _MinAllowedYear) {
+                    // Runs on every pass for the people being estimated; those with recorded
+                    // births are left alone.
+                    if (indi.MinBirthYear < _MinAllowedYear &&
+                        (indi.BirthDateText.Length == 0 || indi.DidEstimate)) {
                         //	Keep this individual excluded
                         indi.MinBirthYear = _MinAllowedYear;
                         FireDebugMessage("Min < _MinAllowedYear:" + indi.MinBirthYear +

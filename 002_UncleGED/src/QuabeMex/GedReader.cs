@@ -89,7 +89,8 @@ namespace UGed
 
 			// A line such as "0 @I1@ INDI" carries a cross-reference id. Only such lines change
 			// _xrefid, so every following line of the record writes to the object with this id. On
-			// these lines the third part is taken whole as the tag and temp stays empty.
+			// these lines the third part is split into the tag and any text after it, as in
+			// "0 @N1@ NOTE text".
 			if (sArray[i_lb].StartsWith("@") == true)
 			{
 				if (sArray.Length < 3)
@@ -99,7 +100,12 @@ namespace UGed
 
 				_xrefid = sArray[i_lb++];
 
-				tag = sArray[i_lb++];
+				sArray = sArray[i_lb].Split(new Char[] { ' ' }, 2);
+				tag = sArray[0];
+				if (sArray.Length == 2)
+				{
+					temp = sArray[1];
+				}
 
 			}
 			else
@@ -171,6 +177,7 @@ namespace UGed
 					case "NOTE":
 						tmpNote = new Note();
 						tmpNote.ID = _xrefid;
+						tmpNote.NoteText = temp;
 						MyNotes.Add(tmpNote);
 						RecType = RecordTypes.rtNOTE;
 						this._currevent = 0;
@@ -458,11 +465,11 @@ namespace UGed
 								}
 								else
 								{
-									// For codes other than "TMG" and "LEG", note text is appended
-									// straight to the individual's Notes. For those two it goes
-									// into a Note record keyed by the individual's id, the same
-									// place the NOTE branch puts it.
-									if (_filesrc != "TMG" && _filesrc != "LEG")
+									// For codes other than "PAF", "TMG" and "LEG", note text is
+									// appended straight to the individual's Notes. For those three
+									// it goes into a Note record keyed by the individual's id, the
+									// same place the NOTE branch puts it.
+									if (_filesrc != "PAF" && _filesrc != "TMG" && _filesrc != "LEG")
 									{
 										strippedTxt = MyIndividuals[_xrefid].Notes;
 										if (m_cfg.AddSpaceToConc)
@@ -530,7 +537,9 @@ namespace UGed
 					switch (_prevtag)
 					{
 						case "ADDR":
-							if (RecType == RecordTypes.rtINDI)
+							// Only a level-1 address belongs to the individual, as in the ADDR
+							// branch.
+							if (RecType == RecordTypes.rtINDI && _tag1 == "ADDR")
 							{
 								strippedTxt = MyIndividuals[_xrefid].Address;
 								MyIndividuals[_xrefid].Address = strippedTxt + "<br/>" + temp;
@@ -1678,7 +1687,7 @@ namespace UGed
 					if (_prevtag == "EVEN")
 					{
 
-						if (temp == "Occupation")
+						if (temp == "Occupation" && RecType == RecordTypes.rtINDI)
 						{
 							MyIndividuals[_xrefid].LifeEvents[_xrefid + _currevent.ToString()].EventType = LifeEvent.EventTypes.etOccupation;
 							strippedTxt = MyIndividuals[_xrefid].LifeEvents[_xrefid + _currevent.ToString()].EventText;

@@ -668,22 +668,24 @@ namespace UGed
 								_oneline += string.Format ("<li>", _oneline);
 
 								if (m_cfg.FamFilePrefix == @"fam") {
-									_oneline = _oneline + string.Format ("<em><a href=\"sources" + _pext + "#" + isrc.ID + "\" target=\"" + _srcTarget + "\">" + MySources[isrc.ID].Title + "</a>, </em>" + isrc.Page);
+									_oneline = _oneline + "<em><a href=\"sources" + _pext + "#" + isrc.ID + "\" target=\"" + _srcTarget + "\">" + MySources[isrc.ID].Title + "</a>, </em>" + isrc.Page;
 								} else {
-									_oneline = _oneline + string.Format ("<em><a href=\"" + m_cfg.FamFilePrefix + "_sources" + _pext + "#" + isrc.ID + "\" target=\"" + _srcTarget + "\">" + MySources[isrc.ID].Title + "</a>, </em>" + isrc.Page);
+									_oneline = _oneline + "<em><a href=\"" + m_cfg.FamFilePrefix + "_sources" + _pext + "#" + isrc.ID + "\" target=\"" + _srcTarget + "\">" + MySources[isrc.ID].Title + "</a>, </em>" + isrc.Page;
 								}
 
 								if (isrc.Note != "") {
-									_oneline += string.Format (isrc.Note + "&nbsp;");
+									_oneline += isrc.Note + "&nbsp;";
 								}
 
 								if (isrc.SourceText != "") {
-									_oneline += string.Format ("<em>" + isrc.SourceText + "</em>");
+									_oneline += "<em>" + isrc.SourceText + "</em>";
 								}
 
 								_oneline += string.Format ("</li>", _oneline);
 
-							} catch {
+							} catch (Exception e) {
+								_oneline += "</li>";
+								FireErrorMessage ("Error writing source " + isrc.ID + ": " + e.Message);
 							}
 						}
 

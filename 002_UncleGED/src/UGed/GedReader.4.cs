@@ -74,10 +74,11 @@ namespace UGed
 			l_occ.Clear();
 			for (p_ia = 0; p_ia <= p_ib - 1; p_ia++)
 			{
-				// SortedList.Add throws on a duplicate key. The unique suffix lets people who
-				// share an occupation title all be added, and they still sort together by title.
-				// The value stored is the index into MyOccupations.
-				l_occ.Add(MyOccupations[p_ia].OccupationTitle + CreateGUIDKey(), p_ia);
+				// SortedList.Add throws on a duplicate key. The unique suffix, the index padded to
+				// 36 digits, lets people who share an occupation title all be added, and they still
+				// sort together by title, even when one title begins another. The value stored is
+				// the index into MyOccupations.
+				l_occ.Add(MyOccupations[p_ia].OccupationTitle + p_ia.ToString("D36"), p_ia);
 			}
 
 			FileStream l_fs, l_log;
@@ -125,7 +126,7 @@ namespace UGed
 					cancelled = true;
 					break;
 				}
-				userOcc = sf.Left((string)l_occ.GetKey(p_ia), sf.Len((string)l_occ.GetKey(p_ia)) - 36); //strip off the temporary GUID
+				userOcc = sf.Left((string)l_occ.GetKey(p_ia), sf.Len((string)l_occ.GetKey(p_ia)) - 36); //strip off the temporary suffix
 				if (userOcc != "")
 				{
 					s = (string)userOcc;
@@ -218,13 +219,12 @@ namespace UGed
 								// With this option set, the occupation text is read from the event
 								// place instead of the description.
 								if (m_cfg.OccLocEqualsOccText) {
-									x = sf.Trim(MyIndividuals[o_id].LifeEvents[o_je].EventPlace);
+									x = sf.Trim(WebUtility.HtmlDecode(MyIndividuals[o_id].LifeEvents[o_je].EventPlace));
 								} else {
-									x = sf.Trim(MyIndividuals[o_id].LifeEvents[o_je].EventDescription);
+									x = sf.Trim(WebUtility.HtmlDecode(MyIndividuals[o_id].LifeEvents[o_je].EventDescription));
 								}
-								// An empty occupation text stops the scan of this person's
-								// remaining events.
-								if (sf.Trim(x) == "") break;
+								// An empty occupation text is skipped.
+								if (sf.Trim(x) == "") continue;
 								x = FixOccupation(x);
 								y = MyIndividuals[o_id].Forenames + " " + MyIndividuals[o_id].Surname;
 								if (MyIndividuals[o_id].Suffix != "") y = y + ", " + MyIndividuals[o_id].Suffix;

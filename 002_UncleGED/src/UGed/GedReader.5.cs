@@ -65,6 +65,11 @@ namespace UGed
 				}
 				if (ToLastFam <= 0)
 				{
+					if (m_cfg.CreateListReport)
+					{
+						IndexFile.Close();
+						IndexFileStream.Close();
+					}
 					DidBuild = true;
 					return DidBuild;
 				}
@@ -72,8 +77,11 @@ namespace UGed
 				{
 					if (_didCancel)
 					{
-						FamFile.Close();
-						FamOutStream.Close();
+						if (FamFile != null)
+						{
+							FamFile.Close();
+							FamOutStream.Close();
+						}
 						if (m_cfg.CreateListReport)
 						{
 							IndexFile.Close();
@@ -92,10 +100,10 @@ namespace UGed
 					if (m_cfg.FirstFamily == 0)
 					{
 						m_cfg.FirstFamily = System.Convert.ToInt32(FamNum);
-						if (System.Convert.ToInt32(FamNum) < m_cfg.FirstFamily)
-						{
-							m_cfg.FirstFamily = System.Convert.ToInt32(FamNum);
-						}
+					}
+					if (System.Convert.ToInt32(FamNum) < m_cfg.FirstFamily)
+					{
+						m_cfg.FirstFamily = System.Convert.ToInt32(FamNum);
 					}
 					FamPgName = m_cfg.FamFilePrefix+FamNum+_pext;
 					FamFilePath = m_cfg.HtmlPath+"\\"+m_cfg.FamFilePrefix+FamNum+_pext;
@@ -552,10 +560,10 @@ namespace UGed
 								foreach (LifeEvent LE in MyFamilies[m].LifeEvents)
 								{
 									FamFile.WriteLine("<li>");
-									FamFile.WriteLine(HttpUtility.HtmlEncode(LE.EventText)+"&nbsp; ");
-									FamFile.WriteLine(HttpUtility.HtmlEncode(LE.EventDescription)+"&nbsp; ");
+									FamFile.WriteLine(LE.EventText+"&nbsp; ");
+									FamFile.WriteLine(LE.EventDescription+"&nbsp; ");
 									FamFile.WriteLine(HttpUtility.HtmlEncode(LE.EventDateString)+"&nbsp;");
-									FamFile.WriteLine(HttpUtility.HtmlEncode(LE.EventPlace)+"&nbsp;");
+									FamFile.WriteLine(LE.EventPlace+"&nbsp;");
 									FamFile.WriteLine(LE.EventNote+"&nbsp;");
 									FamFile.WriteLine("</li>");
 								}
@@ -667,11 +675,11 @@ namespace UGed
 							foreach (LifeEvent LE in MyIndividuals[MyFamilies[m].Husband].LifeEvents)
 							{
 								FamFile.WriteLine("<li>");
-								FamFile.WriteLine(HttpUtility.HtmlEncode(LE.EventText)+"&nbsp; ");
-								FamFile.WriteLine(HttpUtility.HtmlEncode(LE.EventDescription)+"&nbsp; ");
+								FamFile.WriteLine(LE.EventText+"&nbsp; ");
+								FamFile.WriteLine(LE.EventDescription+"&nbsp; ");
 								FamFile.WriteLine(HttpUtility.HtmlEncode(LE.EventDateString)+"&nbsp;");
 								if (LE.EventPlace != LE.EventText)
-									FamFile.WriteLine(HttpUtility.HtmlEncode(LE.EventPlace)+"&nbsp;");
+									FamFile.WriteLine(LE.EventPlace+"&nbsp;");
 								FamFile.WriteLine(LE.EventNote+"&nbsp;");
 								FamFile.WriteLine("</li>");
 							}
@@ -682,6 +690,11 @@ namespace UGed
 								FamFile.WriteLine("</li>");
 							}
 							FamFile.WriteLine("</ul>");
+							FamFile.Write("</div>");
+						}
+						else if (print_header)
+						{
+							// The events div opened above for the notes is closed here too.
 							FamFile.Write("</div>");
 						}
 
@@ -766,10 +779,10 @@ namespace UGed
 							foreach (LifeEvent LE in MyIndividuals[MyFamilies[m].Wife].LifeEvents)
 							{
 								FamFile.WriteLine("<li>");
-								FamFile.WriteLine(HttpUtility.HtmlEncode(LE.EventText)+"&nbsp; ");
-								FamFile.WriteLine(HttpUtility.HtmlEncode(LE.EventDescription)+"&nbsp; ");
+								FamFile.WriteLine(LE.EventText+"&nbsp; ");
+								FamFile.WriteLine(LE.EventDescription+"&nbsp; ");
 								FamFile.WriteLine(HttpUtility.HtmlEncode(LE.EventDateString)+"&nbsp;");
-								FamFile.WriteLine(HttpUtility.HtmlEncode(LE.EventPlace)+"&nbsp;");
+								FamFile.WriteLine(LE.EventPlace+"&nbsp;");
 								FamFile.WriteLine(LE.EventNote+"&nbsp;");
 								FamFile.WriteLine("</li>");
 							}
@@ -780,6 +793,10 @@ namespace UGed
 								FamFile.WriteLine("</li>");
 							}
 							FamFile.WriteLine("</ul>");
+							FamFile.Write("</div>");
+						}
+						else if (print_header)
+						{
 							FamFile.Write("</div>");
 						}
 						if (MyIndividuals[MyFamilies[m].Wife].Notes != "" && !m_cfg.ExcludeNotes && MyIndividuals[MyFamilies[m].Wife].BirthDateText != Privacy)
@@ -894,7 +911,7 @@ namespace UGed
 									FamFile.Write("<li>Died "+HttpUtility.HtmlEncode(MyIndividuals[CurrChild.ChildID].DeathDateText) );
 									if  (MyIndividuals[CurrChild.ChildID].DeathPlace != "")
 									{
-										FamFile.WriteLine(" in "+FixEstLoc(HttpUtility.HtmlEncode(MyIndividuals[CurrChild.ChildID].DeathPlace))+"</li>");
+										FamFile.Write(" in "+FixEstLoc(HttpUtility.HtmlEncode(MyIndividuals[CurrChild.ChildID].DeathPlace)));
 									}
 									FamFile.WriteLine(". </li>");
 								}
@@ -905,10 +922,10 @@ namespace UGed
 										if (LE.EventText != "Birth" && LE.EventText != "Death")
 										{
 											FamFile.WriteLine("<li>");
-											FamFile.WriteLine(HttpUtility.HtmlEncode(LE.EventText)+"&nbsp; ");
-											FamFile.WriteLine(HttpUtility.HtmlEncode(LE.EventDescription)+"&nbsp; ");
+											FamFile.WriteLine(LE.EventText+"&nbsp; ");
+											FamFile.WriteLine(LE.EventDescription+"&nbsp; ");
 											FamFile.WriteLine(HttpUtility.HtmlEncode(LE.EventDateString)+"&nbsp;");
-											FamFile.WriteLine(HttpUtility.HtmlEncode(LE.EventPlace)+"&nbsp;");
+											FamFile.WriteLine(LE.EventPlace+"&nbsp;");
 											FamFile.WriteLine(LE.EventNote+"&nbsp;");
 											FamFile.WriteLine("</li>");
 										}
@@ -1041,8 +1058,11 @@ namespace UGed
 					"Error: "+e.ToString());
 				try
 				{
-					FamFile.Close();
-					FamOutStream.Close();
+					if (FamFile != null)
+					{
+						FamFile.Close();
+						FamOutStream.Close();
+					}
 					if (m_cfg.CreateListReport)
 					{
 						IndexFile.Close();

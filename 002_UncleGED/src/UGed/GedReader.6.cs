@@ -297,8 +297,14 @@ namespace UGed
             }
 		
             for (count = 0; count <= MyIndividuals.Count - 1; count++) {
-                if (_didCancel)
+                if (_didCancel) {
+                    if (m_cfg.DoCompileHtml) {
+                        _HtmlHelp.CloseIndexFile();
+                    }
+                    sw.Close();
+                    ndxFS.Close();
                     return;
+                }
 
                 // AllIndi can hold fewer entries than MyIndividuals, because with PageStyle 0
                 // people without a family id are never added. The extra passes produce an empty
@@ -324,8 +330,8 @@ namespace UGed
 				
                     if (myAlphaDefUrl != myCat) {
                         // Starting a new letter closes the previous letter's table and adds a Top
-                        // link, but only for letters at or above 'A'.
-                        if ((Convert.ToChar(myCat) >= 'A')) {
+                        // link, unless this is the first letter.
+                        if (myAlphaDefUrl != "#") {
                             sw.WriteLine("</table>");
                             sw.WriteLine("<p style=\"text-align: center;\"><em><a href=" + QUOTE + "#TOP" + QUOTE + ">Top</a></em></p>");
                             sw.WriteLine("<hr size=\"1\" noshade=\"noshade\"/>");

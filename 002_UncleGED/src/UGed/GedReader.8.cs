@@ -225,7 +225,9 @@ namespace UGed
 
             for (i = 0; i <= nNumberOfLocs - 1; i++)
             {
-                slTemp.Add(MyLocations[i].LocationName + CreateGUIDKey(), i);
+                // The index padded to 36 digits keeps a place's entries together, even when its
+                // name begins another place's name.
+                slTemp.Add(MyLocations[i].LocationName + i.ToString("D36"), i);
             }
 
             if (m_cfg.FamFilePrefix == "fam")
@@ -581,7 +583,7 @@ namespace UGed
                                 sLoc = "";
                                 if (MyIndividuals[i].LifeEvents[j].EventType != LifeEvent.EventTypes.etOccupation || !m_cfg.IgnoreOccupations)
                                 {
-                                    sPlace = sf.Trim(MyIndividuals[i].LifeEvents[j].EventPlace);
+                                    sPlace = sf.Trim(WebUtility.HtmlDecode(MyIndividuals[i].LifeEvents[j].EventPlace));
                                     if (sf.Trim(sPlace) != "")
                                     {
                                         if (sf.Left(sPlace, 1) == "[" || sf.Left(sPlace, 1) == "<")

@@ -85,6 +85,7 @@ namespace UGed
                 sRawDate = sRawDate.ToUpper();
                 strReturnString = sRawDate.ToUpper();
                 strReturnString = strReturnString.Replace("BETWEEN", "BET");
+                sRawDate = sRawDate.Replace("BETWEEN", "BET");
                 sRawDate = sRawDate.Replace("-","AND");
                 strReturnString = strReturnString.Replace("-", "AND");
 
@@ -754,16 +755,16 @@ namespace UGed
                 {
                     case ".":
 					    iLength = sf.Len(sFullPath) - i;
-					    if (iLength >= 1 && iLength <= 3)
+					    if (sExt == "")
 					    {
 						    sExt = sf.Mid(sFullPath, i, iLength + 1);
+						    sFullPath = sf.Left(sFullPath, i - 1);
 					    }
-					    sFullPath = sf.Left(sFullPath, i - 1);
                         break;
 
                     case @"\":
                         iLength = sf.Len(sFullPath) - i;
-                        if (iLength >= 1 && iLength <= 8)
+                        if (iLength >= 1)
                         {
                             sFilename = sf.Mid(sFullPath, i + 1, iLength);
                             sFullPath = sf.Left(sFullPath, i);

@@ -321,12 +321,11 @@ public	partial class GedReader
 						FireStatusMessage("Error while reading GEDCOM file: " + e.Message);
 					}
 				}
-				// The running total sums line lengths in characters, line breaks excluded, while
-				// fl is the file length in bytes.
-				linesRead += sLine.Length;
-				// Progress fires only when the total lands exactly on a multiple of 1000, e.g.
-				// after 999 then 1001 characters nothing is reported.
-				if ((linesRead % 1000) == 0)
+				// The running total is the bytes read so far, as fl is the file length in bytes.
+				long lastRead = linesRead;
+				linesRead = fs.Position;
+				// Progress fires each time the total passes another multiple of 1000.
+				if ((linesRead / 1000) != (lastRead / 1000))
 				{
 					FireProgressMessage(string.Format("Processed {0} out of {1} bytes...", linesRead, fl), fl, linesRead);
 				}
@@ -361,8 +360,8 @@ public	partial class GedReader
 				}
 			}
 
-			// Reached only after a cancel. It still returns true, and the main collections are set
-			// to null.
+			// Reached only after a cancel. It returns false, and the main collections are set to
+			// null.
 			_sFile = "";
 			_didCancel = false;
 			MyIndividuals = null;
@@ -372,7 +371,7 @@ public	partial class GedReader
 			MyNotes = null;
 			MySurnames = null;
 			_bStart = true;
-			return true;
+			return false;
 		}
 	}
 }

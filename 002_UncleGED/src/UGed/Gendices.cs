@@ -54,16 +54,19 @@ namespace UGed
 
         public void Clear()
         {
+            ht.Clear();
             base.BaseClear();
         }
 
         public void Remove(string key)
         {
+            ht.Remove(key);
             base.BaseRemove(key);
         }
 
         public void Remove(int index)
         {
+            ht.Remove(base.BaseGetKey(index));
             base.BaseRemoveAt(index);
         }
 
@@ -73,7 +76,7 @@ namespace UGed
         public Gendex this[string key]
         {
             get { return (Gendex)base.BaseGet(key); }
-            set { base.BaseSet(key, value); }
+            set { ht[key] = null; base.BaseSet(key, value); }
         }
 
         public Gendex this[int index]

@@ -43,23 +43,26 @@ namespace UGed
 
         public void Clear()
         {
+            ht.Clear();
             base.BaseClear();
         }
 
         public void Remove(string key)
         {
+            ht.Remove(key);
             base.BaseRemove(key);
         }
 
         public void Remove(int index)
         {
+            ht.Remove(base.BaseGetKey(index));
             base.BaseRemoveAt(index);
         }
 
         public IndiLine this[string key]
         {
             get { return (IndiLine)base.BaseGet(key); }
-            set { base.BaseSet(key, value); }
+            set { ht[key] = null; base.BaseSet(key, value); }
         }
 
         public IndiLine this[int index]

@@ -180,7 +180,8 @@ namespace UGed
 
                 if (sf.UCase(sf.Left(sDateText, 3)) == "BET")
                 {
-                    sDateText = sf.Trim(sf.Right(sDateText, sf.Len(sDateText) - 8));
+                    // Drops the prefix word, "BET", "bet." or "between", up to its space.
+                    sDateText = sf.Trim(sf.Right(sDateText, sf.Len(sDateText) - sf.InStr(sDateText, " ")));
                     sDateText = sf.Trim(sf.Left(sDateText, 4));
 
                     if (sf.IsDate(sDateText))
@@ -195,7 +196,7 @@ namespace UGed
 
                 // When no slash year was taken, the last four characters are tried as a year. Text
                 // that is not numeric throws, and the catch leaves the text unchanged.
-                if (Convert.ToInt32(sSlashYear) == 0)
+                if (sSlashYear == "0")
                 {
                     sSlashYear = sf.Right(sDateText, 4);
                     try

@@ -349,9 +349,6 @@ public partial class GedReader
           	if (m_cfg.AuthorsUrl != "")
            	    Output.WriteLine("<center><a href=" + q + m_cfg.AuthorsUrl + q + ">Main Page</a></center>");
           	WriteHtmlFooter(Output);
-          	
-            Output.WriteLine("</body>");
-            Output.WriteLine("</html>");
             
             Output.Close();
             Stream.Close();

@@ -844,9 +844,8 @@ namespace UncleGED
                                 
                                 if (this.sf.Trim(tmp) == "")
                                 {
-                                    // A blank occupation text ends the scan of this person's
-                                    // events.
-                                    break;
+                                    // A blank occupation text is skipped.
+                                    continue;
                                 }
                                 else
                                 {

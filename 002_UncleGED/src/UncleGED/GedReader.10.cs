@@ -222,7 +222,7 @@ namespace UncleGED
 
                                             if (ind.MinBirthYear < param - _MaxLivingAge )
                                             {
-                                                ind.MinBirthYear = SetMinYear(ind.MinBirthYear,param - _MinChildBirth);
+                                                ind.MinBirthYear = SetMinYear(ind.MinBirthYear,param - _MaxLivingAge);
                                                 FireDebugMessage(@"Constraint 14a:" + param.ToString() + ":" + ind.MinBirthYear.ToString() + ":" + ind.MaxBirthYear + @" " + ind.ID + ":" + ind.Forenames + @" " + ind.Surname);
                                                 ind.DidEstimate=true;							
                                             }
@@ -399,11 +399,9 @@ namespace UncleGED
                         }
                     }
                     
-                    // This clamp runs for every individual, not only those inside the block above,
-                    // and it sets DidEstimate. A person whose lower bound was below
-                    // _MinAllowedYear is therefore handled by the estimation block on the next
-                    // pass.
-                    if (ind.MinBirthYear < _MinAllowedYear )
+                    // This clamp runs for the individuals being estimated; those with recorded
+                    // births are left alone.
+                    if (ind.MinBirthYear < _MinAllowedYear && (ind.BirthDateText.Length == 0 || ind.DidEstimate == true))
                     {
                         ind.MinBirthYear=_MinAllowedYear;
                         FireDebugMessage(@"Min < _MinAllowedYear:" + ind.MinBirthYear.ToString() + ":" + ind.MaxBirthYear + @" " + ind.ID + ":" + ind.Forenames + @" " + ind.Surname);

@@ -89,6 +89,7 @@ namespace UncleGED
 		/// </summary>
 		public void SaveAsHTM() 
 		{
+			bool helpFilesOpen = false;
 			try 
 			{
 				// A fresh Gendex collection is made for each run when the Gendex file is enabled.
@@ -120,6 +121,7 @@ namespace UncleGED
 					_HtmlHelp.SetNewProject(m_cfg.HtmlPath , m_cfg.ProjectName, m_cfg.HtmlPath + "\\index" + _pext, htmlHelpCompilerPath);
 					_HtmlHelp.OpenProjectFile();
 					_HtmlHelp.OpenContentsFile();
+					helpFilesOpen = true;
 				}
 						
 				if (m_cfg.DoCompileHtml) 
@@ -234,6 +236,7 @@ namespace UncleGED
 					string returnedMessage = "";
 					FireStatusMessage("Please wait. Compiling help file to " + Utils.Tools.LongDirFix(_HtmlHelp.PathToCompiledHtmlFile(),30) + "..." );
 					// Project and contents files must be closed before the compiler reads them.
+					helpFilesOpen = false;
 					_HtmlHelp.CloseProjectFile();
 					_HtmlHelp.CloseContentsFile();
 					_HtmlHelp.CompileProject(ref returnedMessage);
@@ -250,8 +253,14 @@ namespace UncleGED
 			}
 			finally
 			{
-				// Reset on every exit path so the next run does not start out cancelled.
+				// Reset on every exit path so the next run does not start out cancelled. Help files
+				// left open by a cancel or an error are closed.
 				_didCancel = false;
+				if (helpFilesOpen)
+				{
+					_HtmlHelp.CloseProjectFile();
+					_HtmlHelp.CloseContentsFile();
+				}
 			}
 		}
 			
@@ -280,7 +289,8 @@ namespace UncleGED
 				// from the previous one.
 				this._ancestors = new Ancestors();
 				// Config lists bare numbers, e.g. "12" becomes "@I12@". An empty entry, such as
-				// one left by a trailing comma, becomes "@I@".
+				// one left by a trailing comma, is skipped.
+				if (inds[i].Trim() == "") continue;
 				StartId = "@I" + inds[i].Trim() + "@";
 				StartAhnentafel(StartId);
 			}

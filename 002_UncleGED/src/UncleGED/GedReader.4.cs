@@ -78,7 +78,14 @@ namespace UncleGED
 				}
 
 				if (numIndividuals == 0)
+				{
+					if (m_cfg.CreateListReport == true)
+					{
+						objListWriter.Close();
+						objListReportFile.Close();
+					}
 					return true;
+				}
 
 				for (i = 0; i <= numIndividuals - 1; i++)
 				{
@@ -110,9 +117,9 @@ namespace UncleGED
 					if (m_cfg.FirstFamily == 0)
 					{
 						m_cfg.FirstFamily = System.Convert.ToInt32(strCfile);
-						if (System.Convert.ToInt32(strCfile) < m_cfg.FirstFamily)
-							m_cfg.FirstFamily = System.Convert.ToInt32(strCfile);
 					}
+					if (System.Convert.ToInt32(strCfile) < m_cfg.FirstFamily)
+						m_cfg.FirstFamily = System.Convert.ToInt32(strCfile);
 
 					strFileName2 = m_cfg.FamFilePrefix + strCfile + _pext;
 
@@ -630,7 +637,6 @@ namespace UncleGED
 								if (MyIndividuals[MyFamilies[i].Husband].BirthPlace != "")
 								{
 									objNextFileWriter.Write(" in " + FixEstLoc(MyIndividuals[MyFamilies[i].Husband].BirthPlace));
-									objNextFileWriter.WriteLine(". </li>"); 
 								}
 								objNextFileWriter.WriteLine(". </li>");
 							}
@@ -753,7 +759,6 @@ namespace UncleGED
 								if (MyIndividuals[MyFamilies[i].Wife].BirthPlace != "")
 								{
 									objNextFileWriter.Write(" in " + FixEstLoc(MyIndividuals[MyFamilies[i].Wife].BirthPlace));
-									objNextFileWriter.WriteLine(". </li>");
 								}
 								objNextFileWriter.WriteLine(". </li>");
 							}
@@ -882,7 +887,6 @@ namespace UncleGED
 										if (MyIndividuals[child.ChildID].BirthPlace != "")
 										{
 											objNextFileWriter.Write(" in " + FixEstLoc(MyIndividuals[child.ChildID].BirthPlace));
-											objNextFileWriter.WriteLine(". </li>"); 
 										}
 										objNextFileWriter.WriteLine(". </li>");
 									}
@@ -1035,8 +1039,11 @@ namespace UncleGED
 				FireStatusMessage("The following error occured in BuildFamilyPages while processing the GEDCOM file:" + "\n" + "\r" + "Error: " + ex.ToString());
 				try
 				{
-					objNextFileWriter.Close();
-					objNextFile.Close();
+					if (objNextFileWriter != null)
+					{
+						objNextFileWriter.Close();
+						objNextFile.Close();
+					}
 					if (m_cfg.CreateListReport == true)
 					{
 						objListWriter.Close();

@@ -310,8 +310,15 @@ namespace UncleGED
             // skipped.
             for (i = 0; i <= n - 1; i++)
             {
-                // Checked once per entry, so a cancel stops the page part way through.
-                if (_didCancel) { return; }
+                // Checked once per entry, so a cancel stops the page part way through; the files
+                // are closed first.
+                if (_didCancel)
+                {
+                    if (m_cfg.DoCompileHtml == true) { _HtmlHelp.CloseIndexFile(); }
+                    MyStreamWriter.Close();
+                    MyFileStream.Close();
+                    return;
+                }
                 if (i < mL.Count)
                 {
                     // Each key is the row HTML followed by the suffix from CreateGUIDKey().
@@ -333,7 +340,8 @@ namespace UncleGED
                     M = sf.UCase(sf.Left(sf.Trim(s), 1));
                     if (s2 != M)
                     {
-                        if (Convert.ToChar(M) >= 'A')
+                        // Every heading after the first closes the previous letter's table.
+                        if (s2 != "#")
                         {
                             MyStreamWriter.WriteLine("</table>");
                             MyStreamWriter.WriteLine("<p style=\"text-align: center;\"><em><a href=" + qt + "#TOP" + qt + ">Top</a></em></p>");
@@ -365,7 +373,7 @@ namespace UncleGED
                         // The name for the help index is read from the text before the first '<',
                         // which is the closing tag of the link.
                         idx = s.IndexOf('<');
-                        nm = sf.Trim(sf.Left(s, idx - 1));
+                        nm = sf.Trim(sf.Left(s, idx));
                         _HtmlHelp.AddFileToIndex(nm, MyLink);
                     }
                }

@@ -338,8 +338,6 @@ namespace UncleGED
 				sw.WriteLine("<center><a href=" + dq + m_cfg.AuthorsUrl + dq + ">Main Page</a></center>");
 			}
 			WriteHtmlFooter(sw);
-			sw.WriteLine("</body>");
-			sw.WriteLine("</html>");
 			sw.Close();
 			fs.Close();
 		}

@@ -269,6 +269,7 @@ namespace UncleGED
                 Work = Work.ToUpper();
                 sResult = Work.ToUpper();
                 sResult = sResult.Replace("BETWEEN", "BET");
+                Work = Work.Replace("BETWEEN", "BET");
                 Work = Work.Replace("-", "AND");
                 sResult = sResult.Replace("-", "AND");
                 On = sf.InStr(Work, "AND");
@@ -883,10 +884,10 @@ namespace UncleGED
 			}
 		
 			lCount = sf.Len(sFullPath);
-			// Scans right to left. Every "." cuts the path at that point, but the extension is
-			// kept only when 1 to 3 characters follow the dot. "TREE.GED" gives ".GED", while
-			// "TREE.HTML" gives an empty extension.
-			for (lCount2 = lCount; lCount2 >= 1; lCount2--)
+			// Scans right to left and stops at the backslash before the file name. The last "."
+			// cuts the path at that point and starts the extension: "TREE.GED" gives ".GED", and
+			// "TREE.HTML" gives ".HTML".
+			for (lCount2 = lCount; lCount2 >= 1 && !blnFound; lCount2--)
 			{
 				string work = sf.Mid(sFullPath, lCount2, 1);
                 string s = work;
@@ -894,18 +895,17 @@ namespace UncleGED
 				{
 					case ".":
 				        lCount3 = sf.Len(sFullPath) - lCount2;
-						if (lCount3 >= 1 && lCount3 <= 3)
+						if (Extension == "")
 						{
 							Extension = sf.Mid(sFullPath, lCount2, lCount3 + 1);
+							sFullPath = sf.Left(sFullPath, lCount2 - 1);
 						}
-						sFullPath = sf.Left(sFullPath, lCount2 - 1);
 	
 						break;
 					case "\\":
 				        lCount3 = sf.Len(sFullPath) - lCount2;
-						// A file name is taken from a backslash only when 1 to 8 characters follow
-						// it. Otherwise the whole remainder becomes the file name.
-						if (lCount3 >= 1 && lCount3 <= 8)
+						// A file name is taken from a backslash when any characters follow it.
+						if (lCount3 >= 1)
 						{
 							FileName = sf.Mid(sFullPath, lCount2 + 1, lCount3);
 							sFullPath = sf.Left(sFullPath, lCount2);

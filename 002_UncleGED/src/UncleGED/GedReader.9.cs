@@ -375,7 +375,7 @@ namespace UncleGED
       // A link with no "." scores 9999, so any numbered link below that wins over it.
       if (iCnt != 0)
       {
-        sThisLink = sf.Left(sThisLink, iCnt);
+        sThisLink = sf.Left(sThisLink, iCnt - 1);
         i1 = Convert.ToInt32(sThisLink);
       }
       else
@@ -387,7 +387,7 @@ namespace UncleGED
       iCnt = sf.InStr(sThisLink, ".");
       if (iCnt != 0)
       {
-        sThisLink = sf.Left(sThisLink, iCnt);
+        sThisLink = sf.Left(sThisLink, iCnt - 1);
         i2 = Convert.ToInt32(sThisLink);
       }
       else

@@ -249,40 +249,39 @@ namespace UncleGED
             // Write the individual event statistics
 
             // Missing BirthDateText
-            lf_PctDecimalVar = (float)li_cntMissingBirthDateText / (float)MyIndividuals.Count;
-            // The written value is a fraction of all individuals, not multiplied by 100. For
-            // example, 30 individuals with no birth date out of 120 is written as 0.25 even though
-            // the label says %.
+            lf_PctDecimalVar = (float)li_cntMissingBirthDateText * 100 / (float)MyIndividuals.Count;
+            // The written value is a percentage of all individuals. For example, 30 individuals
+            // with no birth date out of 120 is written as 25.
             objSw.WriteLine("<tr>");
             objSw.WriteLine("<td width=" + lc_quote + "25%" + lc_quote + "> % Missing BirthDates:</td>");
             objSw.WriteLine("<td width=" + lc_quote + "75%" + lc_quote + ">" + lf_PctDecimalVar.ToString("#,##0.00;;;Nil") + "</td>");
             objSw.WriteLine("</tr>");
             // Partial BirthDateTexts
-            lf_PctDecimalVar = (float)li_cntPartialBirthDateText / (float)MyIndividuals.Count;
+            lf_PctDecimalVar = (float)li_cntPartialBirthDateText * 100 / (float)MyIndividuals.Count;
             objSw.WriteLine("<tr>");
             objSw.WriteLine("<td width=" + lc_quote + "25%" + lc_quote + "> % Partial BirthDates:</td>");
             objSw.WriteLine("<td width=" + lc_quote + "75%" + lc_quote + ">" + lf_PctDecimalVar.ToString("#,##0.00;;;Nil") + "</td>");
             objSw.WriteLine("</tr>");
             // Missing BirthPlace
-            lf_PctDecimalVar = (float)li_cntMissingBirthPlace / (float)MyIndividuals.Count;
+            lf_PctDecimalVar = (float)li_cntMissingBirthPlace * 100 / (float)MyIndividuals.Count;
             objSw.WriteLine("<tr>");
             objSw.WriteLine("<td width=" + lc_quote + "25%" + lc_quote + "> % Missing Birth Place:</td>");
             objSw.WriteLine("<td width=" + lc_quote + "75%" + lc_quote + ">" + lf_PctDecimalVar.ToString("#,##0.00;;;Nil") + "</td>");
             objSw.WriteLine("</tr>");
             // Missing DeathDateText
-            lf_PctDecimalVar = (float)li_cntMissingDeathDateText / (float)MyIndividuals.Count;
+            lf_PctDecimalVar = (float)li_cntMissingDeathDateText * 100 / (float)MyIndividuals.Count;
             objSw.WriteLine("<tr>");
             objSw.WriteLine("<td width=" + lc_quote + "25%" + lc_quote + "> % Missing Death Dates:</td>");
             objSw.WriteLine("<td width=" + lc_quote + "75%" + lc_quote + ">" + lf_PctDecimalVar.ToString("#,##0.00;;;Nil") + "</td>");
             objSw.WriteLine("</tr>");
             // Partial DeathDateText
-            lf_PctDecimalVar = (float)li_cntPartialDeathDateText / (float)MyIndividuals.Count;
+            lf_PctDecimalVar = (float)li_cntPartialDeathDateText * 100 / (float)MyIndividuals.Count;
             objSw.WriteLine("<tr>");
             objSw.WriteLine("<td width=" + lc_quote + "25%" + lc_quote + "> % Partial Death Dates::</td>");
             objSw.WriteLine("<td width=" + lc_quote + "75%" + lc_quote + ">" + lf_PctDecimalVar.ToString("#,##0.00;;;Nil") + "</td>");
             objSw.WriteLine("</tr>");
             // Missing DeathPlace
-            lf_PctDecimalVar = (float)li_cntMissingDeathPlace / (float)MyIndividuals.Count;
+            lf_PctDecimalVar = (float)li_cntMissingDeathPlace * 100 / (float)MyIndividuals.Count;
             objSw.WriteLine("<tr>");
             objSw.WriteLine("<td width=" + lc_quote + "25%" + lc_quote + "> % Missing Death Place:</td>");
             objSw.WriteLine("<td width=" + lc_quote + "75%" + lc_quote + ">" + lf_PctDecimalVar.ToString("#,##0.00;;;Nil") + "</td>");

@@ -77,7 +77,11 @@ namespace UncleGED
                 if (arrData.Length < 3) throw new Exception("Invalid GEDCOM line");
 
                 _xrefid = arrData[data_start++];
-                currtag = arrData[data_start++];
+                // "0 @N1@ NOTE text" keeps its text after the tag.
+                arrData = arrData[data_start].Split(new char[] { ' ' }, 2);
+                currtag = arrData[0];
+                if (arrData.Length == 2)
+                    currvalue = arrData[1];
             }
             else
             {
@@ -156,6 +160,7 @@ namespace UncleGED
                         Note nt = new Note();
 
                         nt.ID = _xrefid;
+                        nt.NoteText = currvalue;
 
                         MyNotes.Add(nt);
 
@@ -410,7 +415,7 @@ namespace UncleGED
                             if (m_cfg.AddSpaceToConc) tbefore += " ";
                             MyIndividuals[_xrefid].LifeEvents[_xrefid + _currevent.ToString()].EventNote = tbefore + currvalue;
                         }
-                        else if (_filesrc != "TMG" && _filesrc != "LEG")
+                        else if (_filesrc != "PAF" && _filesrc != "TMG" && _filesrc != "LEG")
                         {
                             tbefore = MyIndividuals[_xrefid].Notes;
                             if (m_cfg.AddSpaceToConc) tbefore += " ";
@@ -418,8 +423,8 @@ namespace UncleGED
                         }
                         else
                         {
-                            // For TMG and LEG files, a Note carrying the individual's id is added
-                            // on each such line before its text is extended.
+                            // For PAF, TMG and LEG files, a Note carrying the individual's id is
+                            // added on each such line before its text is extended.
                             Note cnote = new Note();
 
                             cnote.ID = _xrefid;

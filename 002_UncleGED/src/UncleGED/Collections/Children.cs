@@ -68,18 +68,21 @@ namespace UncleGED.Collections
 		// Clear - remove all items from the collection
 		public void Clear ()
 		{
+			ht.Clear();
 			this.BaseClear();
 		}
 
 		// Remove item from collection given the Key
 		public void Remove (String key)
 		{
+			ht.Remove(key);
 			this.BaseRemove(key);
 		}
      
 		// Remove item from collection given the index
 		public void Remove (int index)
 		{
+			ht.Remove(this.BaseGetKey(index));
 			this.BaseRemoveAt(index);
 		}
 
@@ -90,8 +93,7 @@ namespace UncleGED.Collections
 				return ((Child)(this.BaseGet(key)));
 			}
 			set {
-				// BaseSet replaces the first entry with this key, or adds a new one if none
-				// exists. Either way the key is not recorded in ht.
+				ht[key] = null;
 				this.BaseSet(key, value);
 			}
 		}

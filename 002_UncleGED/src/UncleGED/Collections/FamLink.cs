@@ -191,16 +191,19 @@ namespace UncleGED.Collections
 
         public void Clear()
         {
+            ht.Clear();
             this.BaseClear();
         }
 
         public void Remove(string key)
         {
+            ht.Remove(key);
             this.BaseRemove(key);
         }
 
         public void Remove(int index)
         {
+            ht.Remove(this.BaseGetKey(index));
             this.BaseRemoveAt(index);
         }
 
@@ -212,6 +215,7 @@ namespace UncleGED.Collections
             }
             set
             {
+                ht[key] = null;
                 this.BaseSet(key, value);
             }
         }
@@ -340,16 +344,19 @@ namespace UncleGED.Collections
 
         public void Clear()
         {
+            ht.Clear();
             this.BaseClear();
         }
 
         public void Remove(string key)
         {
+            ht.Remove(key);
             this.BaseRemove(key);
         }
 
         public void Remove(int index)
         {
+            ht.Remove(this.BaseGetKey(index));
             this.BaseRemoveAt(index);
         }
 
@@ -361,6 +368,7 @@ namespace UncleGED.Collections
             }
             set
             {
+                ht[key] = null;
                 this.BaseSet(key, value);
             }
         }
@@ -411,16 +419,19 @@ namespace UncleGED.Collections
 
         public void Clear()
         {
+            ht.Clear();
             this.BaseClear();
         }
 
         public void Remove(string key)
         {
+            ht.Remove(key);
             this.BaseRemove(key);
         }
 
         public void Remove(int index)
         {
+            ht.Remove(this.BaseGetKey(index));
             this.BaseRemoveAt(index);
         }
 
@@ -432,6 +443,7 @@ namespace UncleGED.Collections
             }
             set
             {
+                ht[key] = null;
                 this.BaseSet(key, value);
             }
         }

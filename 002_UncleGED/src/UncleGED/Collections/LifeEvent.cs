@@ -61,12 +61,14 @@ namespace UncleGED.Collections
 		}
 
 		/// <summary>
-		/// Only '&amp;' is escaped. Assigning an already escaped value escapes it again: "A &amp;
-		/// B" becomes "A &amp;amp; B", and a second pass gives "A &amp;amp;amp; B". A null value
-		/// throws here.
+		/// Escapes '&amp;', '&lt;', '&gt;' and '"'. Assigning an already escaped value escapes it
+		/// again: "A &amp; B" becomes "A &amp;amp; B". A null value throws here.
 		/// </summary>
 		private string CleanHtml(string data) {
 			data = data.Replace("&",                 "&amp;");
+			data = data.Replace("<",                 "&lt;");
+			data = data.Replace(">",                 "&gt;");
+			data = data.Replace("\"",                "&quot;");
 			return data;
 		}
     

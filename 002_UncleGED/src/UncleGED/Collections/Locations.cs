@@ -78,12 +78,14 @@ namespace UncleGED.Collections
 		// Remove item from collection given the Key
 		public void Remove (String key)
 		{
+			ht.Remove(key);
 			this.BaseRemove(key);
 		}
      
 		// Remove item from collection given the index
 		public void Remove (int index)
 		{
+			ht.Remove(this.BaseGetKey(index));
 			this.BaseRemoveAt(index);
 		}
 
@@ -93,7 +95,7 @@ namespace UncleGED.Collections
 				return ((Location)(this.BaseGet(key)));
 			}
 			set {
-				// Replaces or adds an entry by key without recording the key in ht.
+				ht[key] = null;
 				this.BaseSet(key, value);
 			}
 		}

@@ -63,18 +63,21 @@ namespace UncleGED.Collections
 		// Clear - remove all items from the collection
 		public void Clear ()
 		{
+			ht.Clear();
 			this.BaseClear();
 		}
 
 		// Remove item from collection given the Key
 		public void Remove (String key)
 		{
+			ht.Remove(key);
 			this.BaseRemove(key);
 		}
      
 		// Remove item from collection given the index
 		public void Remove (int index)
 		{
+			ht.Remove(this.BaseGetKey(index));
 			this.BaseRemoveAt(index);
 		}
 
@@ -85,7 +88,7 @@ namespace UncleGED.Collections
 				return ((Source)(this.BaseGet(key)));
 			}
 			set {
-				// Replaces or adds an entry by key without recording the key in ht.
+				ht[key] = null;
 				this.BaseSet(key, value);
 			}
 		}

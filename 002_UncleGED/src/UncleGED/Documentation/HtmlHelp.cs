@@ -274,13 +274,16 @@ namespace UncleGED.Documentation
             }
             catch (System.ComponentModel.Win32Exception ex)
             {
-                // Only file-not-found and access-denied Win32 errors set ErrMsg. Other Win32
-                // errors leave it unchanged.
+                // Every Win32 error sets ErrMsg.
                 if (ex.NativeErrorCode == ERROR_FILE_NOT_FOUND )
                 {
                     ErrMsg = ex.Message;
                 }
                 else if (ex.NativeErrorCode == ERROR_ACCESS_DENIED )
+                {
+                    ErrMsg = ex.Message;
+                }
+                else
                 {
                     ErrMsg = ex.Message;
                 }

@@ -61,8 +61,7 @@ namespace UncleGED.Utils
             ref int iEstimateStyle)
         {
             int i, j;
-            // "0" means no slash year was captured. It must stay numeric because it is converted
-            // with Convert.ToInt32 below.
+            // "0" means no slash year was captured.
             string sAlpha = "0";
 	        StringFunctions StringUtils = new StringFunctions();
 
@@ -89,9 +88,8 @@ namespace UncleGED.Utils
 
             j = StringUtils.Len(sDateText);
             if (j > 1) {
-                // The loop runs only while i <= 1, and j is above 1 here, so the body is never
-                // entered and sAlpha keeps "0".
-                for (i = j; i <= 1; i--) {
+                // Scans back from the end for the last slash, e.g. "3 Feb 1776/7" gives "1776".
+                for (i = j; i >= 1; i--) {
                     if (StringUtils.Mid(sDateText, i, 1) == "/" || StringUtils.Mid(sDateText, i, 1) == "\\") {
                         if (i > 4) {
                             sAlpha = StringUtils.Mid(sDateText, i - 4, 4);
@@ -168,8 +166,8 @@ namespace UncleGED.Utils
                 }
 
                 if (StringUtils.UCase(StringUtils.Left(sDateText, 3)) == "BET") {
-                    // BET 1837 AND 30 APR 1852
-                    sDateText = StringUtils.Trim(StringUtils.Right(sDateText, StringUtils.Len(sDateText) - 8));
+                    // BET 1837 AND 30 APR 1852: drops the prefix word up to its space.
+                    sDateText = StringUtils.Trim(StringUtils.Right(sDateText, StringUtils.Len(sDateText) - StringUtils.InStr(sDateText, " ")));
                     sDateText = StringUtils.Trim(StringUtils.Left(sDateText, 4));
                     if (StringUtils.IsDate(sDateText)) {
                         dtActualDate = StringUtils.DateValue(sDateText);
@@ -179,9 +177,8 @@ namespace UncleGED.Utils
                     iEstimateStyle = 6;
                 }
 
-                // Convert.ToInt32 on sAlpha has no try here, so sAlpha must always hold digits at
-                // this point.
-                if (Convert.ToInt32(sAlpha) == 0) {
+                // "0" means no slash year was captured; sAlpha may hold any four characters.
+                if (sAlpha == "0") {
                     // not a liberal dating date, AFT date, or BEF date
                     sAlpha = StringUtils.Right(sDateText, 4);
                     try {
