@@ -4,7 +4,6 @@ using System.IO;
 using System.Diagnostics;
 using System.Reflection;
 using ugvbtools;
-using UncleGED.Utils;
 
 
 namespace UGed
@@ -39,7 +38,6 @@ namespace UGed
                 {
                     rc = (UGedProject)serializer.Deserialize(fs);
                 }
-                serializer = null;
             }
             catch
             {
@@ -77,7 +75,6 @@ namespace UGed
                 {
                     rc = (LocalApplication)serializer.Deserialize(fs);
                 }
-                serializer = null;
             }
             catch
             {
@@ -100,7 +97,7 @@ namespace UGed
         static int Main(string[] args)
         {
             string sGedComFile = "";
-            string p_ConfigFile = "";
+            string sConfigFile = "";
             GedReader gr;
             TimeSpan ts1;
             TimeSpan ts2;
@@ -110,7 +107,6 @@ namespace UGed
 
             UGedProject UgProj = new UGedProject();
             LocalApplication LastProject = new LocalApplication();
-            StringFunctions StrFuncs = new StringFunctions();
 
             string MyAppPath = VbTools.GetAppPath();
             string logfile = MyAppPath + @"\date_est_test.log";
@@ -122,7 +118,6 @@ namespace UGed
             Trace.AutoFlush = true;
 
 
-            UgProj = new UGedProject();
             // Read outside Main's try block, so an error while writing the default settings file
             // ends the program before the usage check.
             LastProject = ConfigReader.LoadSettings(MyAppPath + @"\projects.cfg");
@@ -151,10 +146,10 @@ namespace UGed
 
             try
             {
-                p_ConfigFile = "_dateest.ugproj";
+                sConfigFile = "_dateest.ugproj";
                 Tools.Logit("Reading Configuration from...");
-                Tools.Logit(p_ConfigFile);
-                UgProj = LoadXmlSettings(p_ConfigFile);
+                Tools.Logit(sConfigFile);
+                UgProj = LoadXmlSettings(sConfigFile);
                 // LoadXmlSettings returns null when the config file exists but can't be read.
                 if (UgProj != null)
                 {
@@ -209,7 +204,7 @@ namespace UGed
             // Runs even after a failure, so the config file is rewritten with whatever UgProj
             // holds, including the GedComFile set from the command line, unless it could not be
             // read; save errors are ignored so the log still gets closed.
-            try { if (UgProj != null) SaveXmlSettings(p_ConfigFile, UgProj); }
+            try { if (UgProj != null) SaveXmlSettings(sConfigFile, UgProj); }
             catch { };
 
             g_sw.Close();
@@ -258,7 +253,6 @@ namespace UGed
                 {
                     rc = (UGedProject)serializer.Deserialize(fs);
                 }
-                serializer = null;
             }
             catch
             {
