@@ -15,13 +15,13 @@ namespace UGed  {
       double             dNum = 0.0;
       Statistics         ChildStats;
 
-      System.DateTime    dtTemp;
-      dtTemp = new System.DateTime();
-      System.DateTime   dtZero;
-      dtZero = new System.DateTime();
+      DateTime    dtTemp;
+      dtTemp = new DateTime();
+      DateTime   dtZero;
+      dtZero = new DateTime();
 
       int  iTemp = 0;
-      System.Boolean abTemp = false;
+      bool abTemp = false;
       int  nTemp = 0;
 
         ChildStats = new Statistics();
@@ -108,7 +108,7 @@ namespace UGed  {
         }
         if (BYear != 0 && DYear != 0) {
           // Whole-year difference only: born 1850 and died 1921 counts as 71, whatever the months.
-          ChildStats.Add((double)DYear - (double)BYear);
+          ChildStats.Add(DYear - BYear);
         }
       }
       MS.AvgAgeAtDeath = ChildStats.Mean;
@@ -121,7 +121,7 @@ namespace UGed  {
       sTemp = System.Guid.NewGuid().ToString();
       return sTemp;
     }
-    private string GetOtherLink(string sThisLink, int iCnt, System.Boolean bIsBook) {
+    private string GetOtherLink(string sThisLink, int iCnt, bool bIsBook) {
       string sHTML, TempStr,TS1,TS2,TS3;
       char cQ  = '"';
       if (iCnt == 0) { sHTML = "See "; } else { sHTML = " OR "; }

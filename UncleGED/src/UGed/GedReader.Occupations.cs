@@ -129,7 +129,7 @@ namespace UGed
 				userOcc = sf.Left((string)l_occ.GetKey(p_ia), sf.Len((string)l_occ.GetKey(p_ia)) - 36); //strip off the temporary suffix
 				if (userOcc != "")
 				{
-					s = (string)userOcc;
+					s = userOcc;
 					// "#" marks that no heading has been written yet. Setting occ to the first
 					// title here stops the change branch below from writing a "</ul>" before any
 					// list is open.

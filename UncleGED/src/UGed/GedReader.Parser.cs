@@ -1,8 +1,6 @@
 using System;
 using UncleGED.Collections;
 
-using GEDCOMVariant = System.String;
-
 namespace UGed
 {
 	/// <summary>
@@ -227,9 +225,7 @@ namespace UGed
 				_isevent = false;
 			}
 
-			GEDCOMVariant selectTarg = tag;
-
-			switch (selectTarg)
+			switch (tag)
 			{
 				// Every event tag follows one pattern: bump _currevent, then build the event key
 				// as _xrefid followed by the counter, so "@I1@" and 3 give "@I1@3". DATE, PLAC,

@@ -30,7 +30,7 @@ public partial class GedReader
           char             q;
 
           // Character 34 is the double quote used around attribute values.
-          q = (char)34;
+          q = '"';
           nSources = MySources.Count;
 			if (nSources == 0)
 			    return;
@@ -157,7 +157,7 @@ public partial class GedReader
 			}
 
             nSurnames = MySurnames.Count;
-            char q = (char)34;
+            char q = '"';
             // With no surnames, no page is written and nothing is added to the help project.
             if (nSurnames == 0) 
                 return;
@@ -262,7 +262,7 @@ public partial class GedReader
             StreamWriter Output;
             char q;
 
-            q = (char)34;
+            q = '"';
 
             // The index page name never takes FamFilePrefix, which is why the other pages link to
             // plain "index" + _pext.

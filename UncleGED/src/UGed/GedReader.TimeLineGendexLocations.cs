@@ -21,7 +21,7 @@ namespace UGed
             StreamWriter tw;
             int nNumberOfEvents;
             SortedList slTemp;
-            char qm = (char)34;
+            char qm = '"';
             DateTime dt;
 
             if (m_cfg.FamFilePrefix == "fam")
@@ -212,7 +212,7 @@ namespace UGed
             string sName;
             StreamWriter tw;
             StreamWriter twLocReport;
-            char qm = (char)34;
+            char qm = '"';
             bool bFirst;
             SortedList slTemp;
 
@@ -356,7 +356,7 @@ namespace UGed
             int n;
             string sHusbandUrl = "";
             string sWifeUrl = "";
-            char qm = (char)34;
+            char qm = '"';
 
             MyLocations = new Locations();
 

@@ -71,10 +71,10 @@ namespace UGed
                         {
                             // The four characters before the slash are kept as the year. For
                             // example, "3 Feb 1776/7" yields "1776". The date is also marked as
-                            // approximate, with style 1.
+                            // approximate, with style UsingAbout.
                             sSlashYear = sf.Mid(sDateText, (i - 4), 4);
                             bIsAbout = true;
-                            iEstimateStyle = 1;
+                            iEstimateStyle = (int)EstimatedDateStyle.UsingAbout;
                             break;
                         }
                     }
@@ -110,7 +110,7 @@ namespace UGed
                     }
 
                     bIsAbout = true;
-                    iEstimateStyle = 1;
+                    iEstimateStyle = (int)EstimatedDateStyle.UsingAbout;
                 }
 
                 if (sf.UCase(sf.Right(sDateText, 5)) == "(EST)")
@@ -126,7 +126,7 @@ namespace UGed
                     }
 
                     bIsAbout = true;
-                    iEstimateStyle = 1;
+                    iEstimateStyle = (int)EstimatedDateStyle.UsingAbout;
                 }
 
                 if (sf.UCase(sf.Right(sDateText, 6)) == "(CALC)")
@@ -144,7 +144,7 @@ namespace UGed
                         }
 
                         bIsAbout = true;
-                        iEstimateStyle = 1;
+                        iEstimateStyle = (int)EstimatedDateStyle.UsingAbout;
                     }
                 }
 
@@ -159,9 +159,7 @@ namespace UGed
                     }
 
                     bIsAbout = true;
-                    // Style 4 marks a "before" date, 5 an "after" date and 6 a "between" range.
-                    // Style 1 covers about, estimated and calculated dates.
-                    iEstimateStyle = 4;
+                    iEstimateStyle = (int)EstimatedDateStyle.UsingBefore;
                 }
 
                 if (sf.UCase(sf.Left(sDateText, 3)) == "AFT")
@@ -175,7 +173,7 @@ namespace UGed
                     }
 
                     bIsAbout = true;
-                    iEstimateStyle = 5;
+                    iEstimateStyle = (int)EstimatedDateStyle.UsingAfter;
                 }
 
                 if (sf.UCase(sf.Left(sDateText, 3)) == "BET")
@@ -191,7 +189,7 @@ namespace UGed
                     }
 
                     bIsAbout = true;
-                    iEstimateStyle = 6;
+                    iEstimateStyle = (int)EstimatedDateStyle.ApproximateRange;
                 }
 
                 // When no slash year was taken, the last four characters are tried as a year. Text

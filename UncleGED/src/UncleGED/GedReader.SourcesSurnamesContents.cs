@@ -22,7 +22,7 @@ namespace UncleGED
 			int jMax= MySources.Count;
 			FileStream fs;
 			StreamWriter sw;
-			char dq = (char)34;		// Double quote
+			char dq = '"';		// Double quote
 
 			// No sources means no bibliography file, and the home page omits its link on the same
 			// MySources.Count test.
@@ -127,7 +127,7 @@ namespace UncleGED
 			FileStream fs;
 			StreamWriter sw;
 			Surname sname;
-			char dq = (char)34;		// Double quote
+			char dq = '"';		// Double quote
 
 			// build a collection so I can alphabetize them
 
@@ -241,7 +241,7 @@ namespace UncleGED
 			string rssLink;
 			FileStream fs;
 			StreamWriter sw;
-			char dq = (char)34;		// Double quote
+			char dq = '"';		// Double quote
 
 			// The home page name never carries FamFilePrefix, so every prefix writes the same
 			// index file in HtmlPath.

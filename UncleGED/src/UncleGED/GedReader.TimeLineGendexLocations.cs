@@ -17,7 +17,7 @@ namespace UncleGED
 		private void BuildTimeLinePage()
 		{			
 			GetTimeLineEvents();
-			const Char quotes = (char)34;
+			const Char quotes = '"';
 			string sFileName, tstr, sDate;
 			System.DateTime t1;
 			int ivar = 0;
@@ -209,7 +209,7 @@ namespace UncleGED
 		{
 			string sFileName;
 			int n,count;
-            const Char quotes = (char)34;
+            const Char quotes = '"';
 			string htmlstr, buffstr = "", mystr = "";
 			FileStream fsOut;						
 			StreamWriter tw;
@@ -362,7 +362,7 @@ FuncDone:
 			string tstr;
 			string id="";
 			string id1="";
-			const Char quotes = (char)34;
+			const Char quotes = '"';
 
 			MyLocations = new Locations();
 			count = MyFamilies.Count;
