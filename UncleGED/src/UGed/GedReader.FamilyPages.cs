@@ -43,7 +43,7 @@ namespace UGed
 			DateTime LastStamp;
 			Child ThisMan;
 			ArrayList fams = new ArrayList();
-			ArrayList f2 = new ArrayList();
+			ArrayList famIds = new ArrayList();
 			ArrayList OtherFams;
 			int mycount;
 			int othercount;
@@ -412,14 +412,14 @@ namespace UGed
 							if ( Currchild.FamilyID == j )
 							{
 								fams = new ArrayList();
-								f2 = new ArrayList();
+								famIds = new ArrayList();
 
 								mycount= 0;
 								if ( MyIndividuals[ Currchild.ChildID].Sex == "M" && MyIndividuals[ Currchild.ChildID].HasOwnFamily && MyIndividuals[ Currchild.ChildID].FamList.Count > 0 )
 								{
 									for (othercount= 0; othercount <= MyIndividuals[ Currchild.ChildID].FamList.Count- 1; othercount++)
 									{
-										f2.Add( MyIndividuals[ Currchild.ChildID].FamList[othercount].FamId );
+										famIds.Add( MyIndividuals[ Currchild.ChildID].FamList[othercount].FamId );
 										fams.Add( MyIndividuals[ Currchild.ChildID].FamList[othercount].FamId );
 										fams[mycount] = sf.Right(fams[mycount].ToString(),sf.Len(fams[mycount].ToString())-2);
 										fams[mycount] = sf.Left(fams[mycount].ToString(),sf.Len(fams[mycount].ToString())-1);
@@ -432,7 +432,7 @@ namespace UGed
 								{
 									for ( othercount= 0 ; othercount <=MyIndividuals[ Currchild.ChildID].FamList.Count- 1; othercount++ )
 									{
-										f2.Add(MyIndividuals[ Currchild.ChildID].FamList[othercount].FamId);
+										famIds.Add(MyIndividuals[ Currchild.ChildID].FamList[othercount].FamId);
 										fams.Add(MyIndividuals[ Currchild.ChildID].FamList[othercount].FamId);
 										fams[mycount] = sf.Right(fams[mycount].ToString(), sf.Len(fams[mycount].ToString())-2);
 										fams[mycount] = sf.Left(fams[mycount].ToString(),sf.Len(fams[mycount].ToString())-1);
@@ -493,24 +493,24 @@ namespace UGed
 											FamFile.WriteLine(" OR ");
 										}
 										FamFile.WriteLine("<a href="+qm+fams[othercount].ToString()+qm+">");
-										if (MyFamilies[ f2[othercount].ToString() ].Husband != "?")
+										if (MyFamilies[ famIds[othercount].ToString() ].Husband != "?")
 										{
-											OtherHusbandName = MyIndividuals[ MyFamilies[f2[othercount].ToString()].Husband ].Forenames+" "+MyIndividuals[ MyFamilies[f2[othercount].ToString()].Husband ].Surname;
-											if (MyIndividuals[ MyFamilies[f2[othercount].ToString()].Husband ].Suffix != "")
+											OtherHusbandName = MyIndividuals[ MyFamilies[famIds[othercount].ToString()].Husband ].Forenames+" "+MyIndividuals[ MyFamilies[famIds[othercount].ToString()].Husband ].Surname;
+											if (MyIndividuals[ MyFamilies[famIds[othercount].ToString()].Husband ].Suffix != "")
 											{
-												OtherHusbandName = OtherHusbandName+", "+MyIndividuals[ MyFamilies[f2[othercount].ToString()].Husband ].Suffix;
+												OtherHusbandName = OtherHusbandName+", "+MyIndividuals[ MyFamilies[famIds[othercount].ToString()].Husband ].Suffix;
 											}
 										}
 										else
 										{
 											OtherHusbandName = "?";
 										}
-										if (MyFamilies[ f2[othercount].ToString() ].Wife != "?")
+										if (MyFamilies[ famIds[othercount].ToString() ].Wife != "?")
 										{
-											OtherWifesName = MyIndividuals[ MyFamilies[f2[othercount].ToString() ].Wife ].Forenames+" "+MyIndividuals[ MyFamilies[f2[othercount].ToString() ].Wife ].Surname;
-											if (MyIndividuals[ MyFamilies[f2[othercount].ToString() ].Wife ].Suffix != "")
+											OtherWifesName = MyIndividuals[ MyFamilies[famIds[othercount].ToString() ].Wife ].Forenames+" "+MyIndividuals[ MyFamilies[famIds[othercount].ToString() ].Wife ].Surname;
+											if (MyIndividuals[ MyFamilies[famIds[othercount].ToString() ].Wife ].Suffix != "")
 											{
-												OtherWifesName = OtherWifesName+", "+MyIndividuals[ MyFamilies[f2[othercount].ToString() ].Wife ].Suffix;
+												OtherWifesName = OtherWifesName+", "+MyIndividuals[ MyFamilies[famIds[othercount].ToString() ].Wife ].Suffix;
 											}
 										}
 										else

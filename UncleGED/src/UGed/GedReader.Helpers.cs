@@ -13,7 +13,7 @@ namespace UGed
         {
             string strReturnString;
             int i;
-            string str2 = "";
+            string strSecondDate = "";
             bool bHasAnd = false;
             string sRawDate = StripChar(sData, ".", true);
 
@@ -25,8 +25,8 @@ namespace UGed
                     sf.Len(strReturnString) - 3));
                 if (sf.IsDate(strReturnString))
                 {
-                    DateTime ddd = sf.DateValue(strReturnString);
-                    strReturnString = ddd.ToString("dd MMMM yyyy");
+                    DateTime dt = sf.DateValue(strReturnString);
+                    strReturnString = dt.ToString("dd MMMM yyyy");
                 }
                 strReturnString = m_cfg.DateStrings.ABT + " " + strReturnString;
             }
@@ -36,8 +36,8 @@ namespace UGed
                     sf.Len(strReturnString) - 3));
                 if (sf.IsDate(strReturnString))
                 {
-                    DateTime ddd = sf.DateValue(strReturnString);
-                    strReturnString = ddd.ToString("dd MMMM yyyy");
+                    DateTime dt = sf.DateValue(strReturnString);
+                    strReturnString = dt.ToString("dd MMMM yyyy");
                 }
                 strReturnString +=  " " +m_cfg.DateStrings.CAL;
             }
@@ -47,8 +47,8 @@ namespace UGed
                     sf.Len(strReturnString) - 3));
                 if (sf.IsDate(strReturnString))
                 {
-                    DateTime ddd = sf.DateValue(strReturnString);
-                    strReturnString = ddd.ToString("dd MMMM yyyy");
+                    DateTime dt = sf.DateValue(strReturnString);
+                    strReturnString = dt.ToString("dd MMMM yyyy");
                 }
                 strReturnString += " " + m_cfg.DateStrings.EST;
             }
@@ -58,8 +58,8 @@ namespace UGed
                     sf.Len(strReturnString) - 3));
                 if (sf.IsDate(strReturnString))
                 {
-                    DateTime ddd = sf.DateValue(strReturnString);
-                    strReturnString = ddd.ToString("dd MMMM yyyy");
+                    DateTime dt = sf.DateValue(strReturnString);
+                    strReturnString = dt.ToString("dd MMMM yyyy");
                 }
                 strReturnString = m_cfg.DateStrings.BEF + " " + strReturnString;
             }
@@ -69,8 +69,8 @@ namespace UGed
                     sf.Len(strReturnString) - 3));
                 if (sf.IsDate(strReturnString))
                 {
-                    DateTime ddd = sf.DateValue(strReturnString);
-                    strReturnString = ddd.ToString("dd MMMM yyyy");
+                    DateTime dt = sf.DateValue(strReturnString);
+                    strReturnString = dt.ToString("dd MMMM yyyy");
                 }
                 strReturnString = m_cfg.DateStrings.AFT + " " + strReturnString;
             }
@@ -111,13 +111,13 @@ namespace UGed
                 {
                     if (strReturnString.Length < 9)
                     {
-                        DateTime ddd = sf.DateValue(strReturnString);
-                        strReturnString = ddd.ToString("MMMM, yyyy");
+                        DateTime dt = sf.DateValue(strReturnString);
+                        strReturnString = dt.ToString("MMMM, yyyy");
                     }
                     else
                     {
-                        DateTime ddd = sf.DateValue(strReturnString);
-                        strReturnString = ddd.ToString("dd MMMM yyyy");
+                        DateTime dt = sf.DateValue(strReturnString);
+                        strReturnString = dt.ToString("dd MMMM yyyy");
                     }
                 }
                 else if (strReturnString.Length == 3)
@@ -126,37 +126,37 @@ namespace UGed
                 }
                 if (i > 0 && !bHasAnd)
                 {
-                    str2 = sf.Trim(sf.Right(sRawDate, sf.Len(sRawDate) - i));
+                    strSecondDate = sf.Trim(sf.Right(sRawDate, sf.Len(sRawDate) - i));
                 }
                 else if (i > 0)
                 {
                     if (bHasAnd)
                     {
-                        str2 = sf.Trim(sf.Right(sRawDate, sf.Len(sRawDate) - (i + 2)));
+                        strSecondDate = sf.Trim(sf.Right(sRawDate, sf.Len(sRawDate) - (i + 2)));
                     }
                 }
 
-                if (sf.IsDate(str2))
+                if (sf.IsDate(strSecondDate))
                 {
-                    if (str2.Length < 9)
+                    if (strSecondDate.Length < 9)
                     {
-                        DateTime ddd = sf.DateValue(str2);
-                        str2 = ddd.ToString("MMMM, yyyy");
+                        DateTime dt = sf.DateValue(strSecondDate);
+                        strSecondDate = dt.ToString("MMMM, yyyy");
                     }
                     else
                     {
-                        DateTime ddd = sf.DateValue(str2);
-                        str2 = ddd.ToString("dd MMMM yyyy");
+                        DateTime dt = sf.DateValue(strSecondDate);
+                        strSecondDate = dt.ToString("dd MMMM yyyy");
                     }
                 }
-                else if (str2.Length == 3)
+                else if (strSecondDate.Length == 3)
                 {
-                    str2 = this.ExpandMonthName(str2);
+                    strSecondDate = this.ExpandMonthName(strSecondDate);
                 }
                 strReturnString = m_cfg.DateStrings.BET + " " + strReturnString;
                 if (i > 0)
                 {
-                    strReturnString = strReturnString + " " + m_cfg.DateStrings.AND + " " + str2;
+                    strReturnString = strReturnString + " " + m_cfg.DateStrings.AND + " " + strSecondDate;
                 }
             }
             
@@ -166,67 +166,67 @@ namespace UGed
         private string ExpandMonthName(string month)
         {
             string str = month;
-            DateTime ddd;
+            DateTime dt;
             switch (month)
             {
                 case "JAN":
-                    ddd = new DateTime(1999, 1, 1);
-                    str = ddd.ToString("MMMM");
+                    dt = new DateTime(1999, 1, 1);
+                    str = dt.ToString("MMMM");
                     break;
 
                 case "FEB":
-                    ddd = new DateTime(1999, 2, 1);
-                    str = ddd.ToString("MMMM");
+                    dt = new DateTime(1999, 2, 1);
+                    str = dt.ToString("MMMM");
                     break;
 
                 case "MAR":
-                    ddd = new DateTime(1999, 3, 1);
-                    str = ddd.ToString("MMMM");
+                    dt = new DateTime(1999, 3, 1);
+                    str = dt.ToString("MMMM");
                     break;
 
                 case "APR":
-                    ddd = new DateTime(1999, 4, 1);
-                    str = ddd.ToString("MMMM");
+                    dt = new DateTime(1999, 4, 1);
+                    str = dt.ToString("MMMM");
                     break;
 
                 case "MAY":
-                    ddd = new DateTime(1999, 5, 1);
-                    str = ddd.ToString("MMMM");
+                    dt = new DateTime(1999, 5, 1);
+                    str = dt.ToString("MMMM");
                     break;
 
                 case "JUN":
-                    ddd = new DateTime(1999, 6, 1);
-                    str = ddd.ToString("MMMM");
+                    dt = new DateTime(1999, 6, 1);
+                    str = dt.ToString("MMMM");
                     break;
 
                 case "JUL":
-                    ddd = new DateTime(1999, 7, 1);
-                    str = ddd.ToString("MMMM");
+                    dt = new DateTime(1999, 7, 1);
+                    str = dt.ToString("MMMM");
                     break;
 
                 case "AUG":
-                    ddd = new DateTime(1999, 8, 1);
-                    str = ddd.ToString("MMMM");
+                    dt = new DateTime(1999, 8, 1);
+                    str = dt.ToString("MMMM");
                     break;
 
                 case "SEP":
-                    ddd = new DateTime(1999, 9, 1);
-                    str = ddd.ToString("MMMM");
+                    dt = new DateTime(1999, 9, 1);
+                    str = dt.ToString("MMMM");
                     break;
 
                 case "OCT":
-                    ddd = new DateTime(1999, 10, 1);
-                    str = ddd.ToString("MMMM");
+                    dt = new DateTime(1999, 10, 1);
+                    str = dt.ToString("MMMM");
                     break;
 
                 case "NOV":
-                    ddd = new DateTime(1999, 11, 1);
-                    str = ddd.ToString("MMMM");
+                    dt = new DateTime(1999, 11, 1);
+                    str = dt.ToString("MMMM");
                     break;
 
                 case "DEC":
-                    ddd = new DateTime(1999, 12, 1);
-                    str = ddd.ToString("MMMM");
+                    dt = new DateTime(1999, 12, 1);
+                    str = dt.ToString("MMMM");
                     break;
             }
             return str;

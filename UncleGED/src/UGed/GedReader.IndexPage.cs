@@ -126,11 +126,11 @@ namespace UGed
             AllIndi = new System.Collections.SortedList(count);
             AllIndi.Clear();
 
-            const char oFAQ = '\"';
-            DateTime rTime2 = DateTime.Now;
+            const char dq = '\"';
+            DateTime now = DateTime.Now;
             // Changes newer than 90 days before generation are shown in bold when HiLiteMostRecent
             // is set.
-            DateTime minRecentDate = rTime2.AddDays(-90d);
+            DateTime minRecentDate = now.AddDays(-90d);
 		
             // Returns before the index file is created, so no page is written for an empty tree.
             if (count == 0)
@@ -142,7 +142,7 @@ namespace UGed
                 if (refStr == "") refStr = "_";
                 // Each row begins with an anchor named after the uppercased surname, or "_" when
                 // the surname is blank.
-                alpha[i] = string.Format("<div id={0}{1}{0}></div>", oFAQ, SecurityElement.Escape(refStr));
+                alpha[i] = string.Format("<div id={0}{1}{0}></div>", dq, SecurityElement.Escape(refStr));
 
                 cbTitle = SecurityElement.Escape(sf.UCase(currentIndi.Surname)) + ", " + SecurityElement.Escape(currentIndi.Forenames);
                 if (currentIndi.Suffix != "") {

@@ -163,7 +163,7 @@ namespace UGed  {
     }
     private ArrayList GetOtherMarriages(string sThisIndId, string sThisFamId) {
       int counter = -1;
-      ArrayList ate = new ArrayList();
+      ArrayList famIds = new ArrayList();
       try {
         foreach (Family Fam in MyFamilies) {
           // The counter starts at -1 and stops once it reaches 31, so at most 32 family IDs are
@@ -171,15 +171,15 @@ namespace UGed  {
           if (counter == 31) { break; }
           if (Fam.Husband == sThisIndId && Fam.ID != sThisFamId) {
             counter = counter + 1;
-            ate.Add(Fam.ID);
+            famIds.Add(Fam.ID);
           }
           else if (Fam.Wife == sThisIndId && Fam.ID != sThisFamId) {
             counter = counter + 1;
-            ate.Add(Fam.ID);
+            famIds.Add(Fam.ID);
           }
         } //End of Main Loop
       } catch {}
-      return ate;
+      return famIds;
     }//End of GetOtherMarriages...
 
     public  int MinAllowedYear     { get { return _MinAllowedYear;  } }

@@ -15,7 +15,7 @@ namespace UGed
 	{
 		public string StripLocTrailingPunc (string data)
 		{
-			string numero = data;
+			string trimmed = data;
 
 			char[] whitespace = new char[] {
 				':',
@@ -27,13 +27,13 @@ namespace UGed
 				return data;
 			}
 
-			numero = data.TrimEnd (whitespace);			
-			return numero;
+			trimmed = data.TrimEnd (whitespace);			
+			return trimmed;
 		}
 
 		public string StripLocLeadingPunc (string data)
 		{
-			string numero = data;
+			string trimmed = data;
 			char[] whitespace = new char[] {
 				':',
 				';',
@@ -45,8 +45,8 @@ namespace UGed
 				return data;
 			}
 
-			numero = data.TrimStart (whitespace);
-			return numero;
+			trimmed = data.TrimStart (whitespace);
+			return trimmed;
 		}
 
 		//function to save stuff in memory as HTML  
@@ -76,9 +76,9 @@ namespace UGed
 			// Create the HTML Help compiler stuff.
 			if (m_cfg.DoCompileHtml) {
 				_HtmlHelp = new HtmlHelp ();
-				string hhe_path;
-				hhe_path = m_cfg.HtmlHelpCompiler + @"\hhc.exe";
-				_HtmlHelp.SetNewProject (m_cfg.HtmlPath, m_cfg.ProjectName, m_cfg.HtmlPath + @"\index" + _pext, hhe_path);
+				string hhcPath;
+				hhcPath = m_cfg.HtmlHelpCompiler + @"\hhc.exe";
+				_HtmlHelp.SetNewProject (m_cfg.HtmlPath, m_cfg.ProjectName, m_cfg.HtmlPath + @"\index" + _pext, hhcPath);
 				_HtmlHelp.OpenProjectFile ();
 				_HtmlHelp.OpenContentsFile ();
 			}

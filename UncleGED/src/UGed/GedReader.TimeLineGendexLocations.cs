@@ -15,7 +15,7 @@ namespace UGed
 
             string sLongFilename;
             string sTmp, sShorterDate;
-            int nn;
+            int currYear;
             int i;
 
             StreamWriter tw;
@@ -37,7 +37,7 @@ namespace UGed
                 _HtmlHelp.AddFileToProject(sLongFilename);
                 _HtmlHelp.AddFileToContents("Chronology Of Events", sLongFilename);
             }
-            nn = 0;
+            currYear = 0;
             nNumberOfEvents = MyTimeLineEntries.Count;
 
             slTemp = new SortedList(nNumberOfEvents);
@@ -78,21 +78,21 @@ namespace UGed
 
             for (i = 0; i <= nNumberOfEvents - 1; i++)
             {
-                if (nn != MyTimeLineEntries[(int)slTemp.GetByIndex(i)].TheYear)
+                if (currYear != MyTimeLineEntries[(int)slTemp.GetByIndex(i)].TheYear)
                 {
-                    if (nn != 0)
+                    if (currYear != 0)
                     {
                         tw.WriteLine("</ul>");
                     }
 
-                    nn = MyTimeLineEntries[(int)slTemp.GetByIndex(i)].TheYear;
-                    if (nn < 1000)
+                    currYear = MyTimeLineEntries[(int)slTemp.GetByIndex(i)].TheYear;
+                    if (currYear < 1000)
                     {
-                        tw.WriteLine("<h2><font color=" + qm + "black" + qm + " face=" + qm + "Book Antiqua" + qm + ">AD " + nn.ToString() + "</font></h2>");
+                        tw.WriteLine("<h2><font color=" + qm + "black" + qm + " face=" + qm + "Book Antiqua" + qm + ">AD " + currYear.ToString() + "</font></h2>");
                     }
                     else
                     {
-                        tw.WriteLine("<h2><font color=" + qm + "black" + qm + " face=" + qm + "Book Antiqua" + qm + ">" + nn.ToString() + "</font></h2>");
+                        tw.WriteLine("<h2><font color=" + qm + "black" + qm + " face=" + qm + "Book Antiqua" + qm + ">" + currYear.ToString() + "</font></h2>");
                     }
                     tw.WriteLine("<ul>");
                 }

@@ -66,23 +66,22 @@ namespace UGed
 		{
 			GetOccupations();
 			string s;
-			string p_en;
-			int p_ia;
-			int p_ib = MyOccupations.Count;
-			System.Collections.SortedList l_occ = new System.Collections.SortedList(p_ib);
+			int i;
+			int iCnt = MyOccupations.Count;
+			System.Collections.SortedList srt = new System.Collections.SortedList(iCnt);
 			string occ, userOcc, oPath, logFile;
-			l_occ.Clear();
-			for (p_ia = 0; p_ia <= p_ib - 1; p_ia++)
+			srt.Clear();
+			for (i = 0; i <= iCnt - 1; i++)
 			{
 				// SortedList.Add throws on a duplicate key. The unique suffix, the index padded to
 				// 36 digits, lets people who share an occupation title all be added, and they still
 				// sort together by title, even when one title begins another. The value stored is
 				// the index into MyOccupations.
-				l_occ.Add(MyOccupations[p_ia].OccupationTitle + p_ia.ToString("D36"), p_ia);
+				srt.Add(MyOccupations[i].OccupationTitle + i.ToString("D36"), i);
 			}
 
-			FileStream l_fs, l_log;
-			StreamWriter l_sw, l_out;
+			FileStream fs, fsLog;
+			StreamWriter sw, swLog;
 			bool first, didwrite;
 			bool cancelled = false;
 			if (m_cfg.FamFilePrefix == "fam")
@@ -98,35 +97,35 @@ namespace UGed
 				_HtmlHelp.AddFileToContents("Occupations", oPath);
 			}
 
-			l_fs = new FileStream(oPath, FileMode.Create);
-			l_sw = new StreamWriter(l_fs);
+			fs = new FileStream(oPath, FileMode.Create);
+			sw = new StreamWriter(fs);
 			logFile = m_cfg.HtmlPath + "\\occ_report.txt";
-			l_log = new FileStream(logFile, FileMode.Create);
-			l_out = new StreamWriter(l_log);
-			WriteHtmlHeader(l_sw, m_cfg.OccupationsPageTitle);
+			fsLog = new FileStream(logFile, FileMode.Create);
+			swLog = new StreamWriter(fsLog);
+			WriteHtmlHeader(sw, m_cfg.OccupationsPageTitle);
 
 			if (m_cfg.UseBanner)
-				l_sw.WriteLine("<p align=" + '"' + "center" + '"' + "><img src=" + '"' + m_cfg.BannerFile + '"' + "></p>");
-			l_sw.WriteLine("<a name=" + '"' + "TOP" + '"' + "></a>");
-			l_sw.WriteLine("<h1 align=\"center\">" + m_cfg.OccupationsPageTitle + "</h1>");
-			l_sw.WriteLine(GetMenu());
-			l_sw.WriteLine("<hr size=\"1\" noshade=\"noshade\"/>");
+				sw.WriteLine("<p align=" + '"' + "center" + '"' + "><img src=" + '"' + m_cfg.BannerFile + '"' + "></p>");
+			sw.WriteLine("<a name=" + '"' + "TOP" + '"' + "></a>");
+			sw.WriteLine("<h1 align=\"center\">" + m_cfg.OccupationsPageTitle + "</h1>");
+			sw.WriteLine(GetMenu());
+			sw.WriteLine("<hr size=\"1\" noshade=\"noshade\"/>");
 
 			if (m_cfg.OccupationsPageText.Text != "")
 			{
-				l_sw.WriteLine("<div class=\"extratext\">" + m_cfg.OccupationsPageText.Text + "</div>");
+				sw.WriteLine("<div class=\"extratext\">" + m_cfg.OccupationsPageText.Text + "</div>");
 			}
 			occ = "#";
 			first = true;
 			didwrite = false;
-			for (p_ia = 0; p_ia <= p_ib - 1; p_ia++)
+			for (i = 0; i <= iCnt - 1; i++)
 			{
 				if (_didCancel)
 				{
 					cancelled = true;
 					break;
 				}
-				userOcc = sf.Left((string)l_occ.GetKey(p_ia), sf.Len((string)l_occ.GetKey(p_ia)) - 36); //strip off the temporary suffix
+				userOcc = sf.Left((string)srt.GetKey(i), sf.Len((string)srt.GetKey(i)) - 36); //strip off the temporary suffix
 				if (userOcc != "")
 				{
 					s = userOcc;
@@ -137,25 +136,25 @@ namespace UGed
 						occ = s;
 					if (occ != s)
 					{
-						l_sw.WriteLine("</ul>");
-						l_sw.Write("<h2>");
-						l_sw.Write(WebUtility.HtmlEncode(s));
-						l_sw.WriteLine("</h2>");
+						sw.WriteLine("</ul>");
+						sw.Write("<h2>");
+						sw.Write(WebUtility.HtmlEncode(s));
+						sw.WriteLine("</h2>");
 						occ = s;
-						l_sw.WriteLine("<ul>");
+						sw.WriteLine("<ul>");
 					}
 					if (first)
 					{
-						l_sw.Write("<h2>");
-						l_sw.Write(WebUtility.HtmlEncode(s));
-						l_sw.WriteLine("</h2>");
+						sw.Write("<h2>");
+						sw.Write(WebUtility.HtmlEncode(s));
+						sw.WriteLine("</h2>");
 						occ = s;
-						l_sw.WriteLine("<ul>");
+						sw.WriteLine("<ul>");
 						first = false;
 					}
 					// PersonName already holds encoded text and an optional link from
 					// GetOccupations, so it is written without encoding again.
-					l_sw.WriteLine("<li>" + MyOccupations[(int)l_occ.GetByIndex(p_ia)].PersonName + "</li>");
+					sw.WriteLine("<li>" + MyOccupations[(int)srt.GetByIndex(i)].PersonName + "</li>");
 					didwrite = true;
 				}
 			}
@@ -163,72 +162,72 @@ namespace UGed
 			// The streams are still closed below.
 			if (!cancelled)
 			{
-				if (didwrite) l_sw.WriteLine("</ul>");
-				l_sw.WriteLine("<hr size=\"1\" noshade=\"noshade\"/>");
-				l_sw.WriteLine("<p style=\"text-align: center;\"><em>");
+				if (didwrite) sw.WriteLine("</ul>");
+				sw.WriteLine("<hr size=\"1\" noshade=\"noshade\"/>");
+				sw.WriteLine("<p style=\"text-align: center;\"><em>");
 				// This must use the same "fam" prefix rule as oPath so that the index link
 				// resolves.
 				if (m_cfg.FamFilePrefix == "fam")
 				{
-					l_sw.WriteLine("<a href=" + '"' + "ind_idx" + _pext + '"' + ">");
+					sw.WriteLine("<a href=" + '"' + "ind_idx" + _pext + '"' + ">");
 				}
 				else
 				{
-					l_sw.WriteLine("<a href=" + '"' + m_cfg.FamFilePrefix + "_ind_idx" + _pext + '"' + ">");
+					sw.WriteLine("<a href=" + '"' + m_cfg.FamFilePrefix + "_ind_idx" + _pext + '"' + ">");
 				}
-				l_sw.WriteLine("Index");
-				l_sw.WriteLine("</a>");
-				l_sw.WriteLine("</em></p>");
-				l_sw.WriteLine("<p style=\"text-align: center;\"><em>");
+				sw.WriteLine("Index");
+				sw.WriteLine("</a>");
+				sw.WriteLine("</em></p>");
+				sw.WriteLine("<p style=\"text-align: center;\"><em>");
 				if (!m_cfg.HomeEqualsHomePage)
 				{
-					l_sw.WriteLine("<a href=" + '"' + "index" + _pext + '"' + ">");
+					sw.WriteLine("<a href=" + '"' + "index" + _pext + '"' + ">");
 				}
 				else
 				{
-					l_sw.WriteLine("<a href=" + '"' + m_cfg.AuthorsUrl + '"' + ">");
+					sw.WriteLine("<a href=" + '"' + m_cfg.AuthorsUrl + '"' + ">");
 				}
-				l_sw.WriteLine("Table Of Contents");
-				l_sw.WriteLine("</a>");
-				l_sw.WriteLine("</em></p>");
-				l_sw.WriteLine("<hr size=\"1\" noshade=\"noshade\"/>");
-				WriteHtmlFooter(l_sw);
+				sw.WriteLine("Table Of Contents");
+				sw.WriteLine("</a>");
+				sw.WriteLine("</em></p>");
+				sw.WriteLine("<hr size=\"1\" noshade=\"noshade\"/>");
+				WriteHtmlFooter(sw);
 			}
-			l_sw.Close();
-			l_fs.Close();
-			l_out.Close();
-			l_log.Close();
+			sw.Close();
+			fs.Close();
+			swLog.Close();
+			fsLog.Close();
 
 			return;
 		}
 		private void GetOccupations() {
-			int o_id, o_je, o_je2;
+			int i, ev, iCnt;
 			string occ, x, y, linkSearch;
-			int o_jb;
+			int evCount;
 			char c1 = '"';
 			MyOccupations = new Occupations();
 
-			o_je2 = MyIndividuals.Count;
-			if(o_je2 != 0) {
-				for(o_id = 0; o_id <= o_je2 - 1; o_id++) {
-					o_jb = MyIndividuals[o_id].LifeEvents.Count;
-					if(o_jb != 0) {
-						for(o_je = 0; o_je <= o_jb - 1; o_je++) {
+			iCnt = MyIndividuals.Count;
+			if(iCnt != 0) {
+				for(i = 0; i <= iCnt - 1; i++) {
+					evCount = MyIndividuals[i].LifeEvents.Count;
+					if(evCount != 0) {
+						for(ev = 0; ev <= evCount - 1; ev++) {
 							occ = "";
-							if (MyIndividuals[o_id].LifeEvents[o_je].EventType == LifeEvent.EventTypes.etOccupation) {
+							if (MyIndividuals[i].LifeEvents[ev].EventType == LifeEvent.EventTypes.etOccupation) {
 								// With this option set, the occupation text is read from the event
 								// place instead of the description.
 								if (m_cfg.OccLocEqualsOccText) {
-									x = sf.Trim(WebUtility.HtmlDecode(MyIndividuals[o_id].LifeEvents[o_je].EventPlace));
+									x = sf.Trim(WebUtility.HtmlDecode(MyIndividuals[i].LifeEvents[ev].EventPlace));
 								} else {
-									x = sf.Trim(WebUtility.HtmlDecode(MyIndividuals[o_id].LifeEvents[o_je].EventDescription));
+									x = sf.Trim(WebUtility.HtmlDecode(MyIndividuals[i].LifeEvents[ev].EventDescription));
 								}
 								// An empty occupation text is skipped.
 								if (sf.Trim(x) == "") continue;
 								x = FixOccupation(x);
-								y = MyIndividuals[o_id].Forenames + " " + MyIndividuals[o_id].Surname;
-								if (MyIndividuals[o_id].Suffix != "") y = y + ", " + MyIndividuals[o_id].Suffix;
-								if (m_cfg.ChronoLinks) occ += "<a href=" + c1 + MyIndividuals[o_id].LinkPage + c1 + ">";
+								y = MyIndividuals[i].Forenames + " " + MyIndividuals[i].Surname;
+								if (MyIndividuals[i].Suffix != "") y = y + ", " + MyIndividuals[i].Suffix;
+								if (m_cfg.ChronoLinks) occ += "<a href=" + c1 + MyIndividuals[i].LinkPage + c1 + ">";
 								occ += WebUtility.HtmlEncode(y);
 								if (m_cfg.ChronoLinks) occ += "</a>";
 								MyOccupations.Add(x, occ, CreateGUIDKey());
