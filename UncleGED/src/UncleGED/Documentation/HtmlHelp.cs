@@ -131,7 +131,7 @@ namespace UncleGED.Documentation
 
         public void OpenProjectFile()
         {
-            string msgBoxPos = null;
+            string windowStyles = null;
 
             // FileMode.Create overwrites any earlier project file of the same name.
             fsPrj = new FileStream(PathToProjectFile(), FileMode.Create);
@@ -140,9 +140,9 @@ namespace UncleGED.Documentation
             if (mvarIncludeFavorites) {
                 // The two window strings differ only in their first hex field, which selects the
                 // tab shown when the help opens.
-                msgBoxPos = "0x63520,220,0x383e,[86,51,872,558],,,,,,,0"; // Open in Favorites tab
+                windowStyles = "0x63520,220,0x383e,[86,51,872,558],,,,,,,0"; // Open in Favorites tab
                 } else {
-                msgBoxPos = "0x62520,220,0x383e,[86,51,872,558],,,,,,,0"; // Open to Browse tab
+                windowStyles = "0x62520,220,0x383e,[86,51,872,558],,,,,,,0"; // Open to Browse tab
             }
 
             string Options = null;
@@ -163,7 +163,7 @@ namespace UncleGED.Documentation
             Options = Options + "[WINDOWS]" + Environment.NewLine;
             Options = Options + "MsdnHelp=" + '"' + mvarProjectName + " Compiled Genealogy" + '"' + ", " +
 				'"' + ContentsFilename() + '"' + ", " + '"' + IndexFilename() + '"' + ", , , , , , , " +
-				msgBoxPos + Environment.NewLine + Environment.NewLine;
+				windowStyles + Environment.NewLine + Environment.NewLine;
 
             // [Files] comes last, because AddFileToProject appends entries after this header.
             Options = Options + "[Files]" + Environment.NewLine;
