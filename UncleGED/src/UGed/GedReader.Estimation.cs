@@ -28,8 +28,8 @@ namespace UGed {
             // is read afterwards.
             DateTime DTOut = new DateTime();
             int year = 0;
-            bool IsRelationship = false;
-            int LifeYears = 0;
+            bool IsAbout = false;
+            int EstimateStyle = 0;
 
             FireStatusMessage("Performing date estimation.");
 
@@ -48,10 +48,10 @@ namespace UGed {
                     // the person is processed again on every later pass, even though BirthDateText
                     // now holds the calculated text.
                     if (indi.BirthDateText.Length == 0 || indi.DidEstimate) {
-                        Tools.GetDates(indi.BirthDateText, ref DTOut, ref year, ref IsRelationship,
-                            ref LifeYears);
-                        Tools.GetDates(indi.BaptismDateText, ref DTOut, ref year, ref IsRelationship,
-                            ref LifeYears);
+                        Tools.GetDates(indi.BirthDateText, ref DTOut, ref year, ref IsAbout,
+                            ref EstimateStyle);
+                        Tools.GetDates(indi.BaptismDateText, ref DTOut, ref year, ref IsAbout,
+                            ref EstimateStyle);
                         if (year != 0) {
                             // A baptism year bounds birth to the range from the baptism year minus
                             // _MaxBaptismAge up to the baptism year. For example, baptism 1850
@@ -63,8 +63,8 @@ namespace UGed {
                                 indi.Forenames + " " + indi.Surname);
                             indi.DidEstimate = true;
                         }
-                        Tools.GetDates(indi.DeathDateText, ref DTOut, ref year, ref IsRelationship,
-                            ref LifeYears);
+                        Tools.GetDates(indi.DeathDateText, ref DTOut, ref year, ref IsAbout,
+                            ref EstimateStyle);
                         if (year != 0) {
                             // A death year gives the range from the death year minus _MaxLivingAge
                             // up to the death year. For example, death 1900 with _MaxLivingAge =
@@ -76,8 +76,8 @@ namespace UGed {
                                 " " + indi.Surname);
                             indi.DidEstimate = true;
                         }
-                        Tools.GetDates(indi.BurialDateText, ref DTOut, ref year, ref IsRelationship,
-                            ref LifeYears);
+                        Tools.GetDates(indi.BurialDateText, ref DTOut, ref year, ref IsAbout,
+                            ref EstimateStyle);
                         if (year != 0) {
                             // Burial is bounded the same way as death.
                             indi.MinBirthYear = SetMinYear(indi.MinBirthYear, year - _MaxLivingAge);
@@ -90,8 +90,8 @@ namespace UGed {
 
                         //	Check life Events
                         foreach (LifeEvent evt in indi.LifeEvents) {
-                            Tools.GetDates(evt.EventDateString, ref DTOut, ref year, ref IsRelationship,
-                                ref LifeYears);
+                            Tools.GetDates(evt.EventDateString, ref DTOut, ref year, ref IsAbout,
+                                ref EstimateStyle);
                             if (year != 0) {
                                 if (year < indi.MinBirthYear) {
                                     indi.MinBirthYear = SetMinYear(indi.MinBirthYear, year);
@@ -115,7 +115,7 @@ namespace UGed {
                             //	Iterate through families as parent
                             for (int idx = 0; idx <= indi.FamList.Count - 1; idx++) {
                                 Tools.GetDates(MyFamilies[indi.FamList[idx].FamId].MarriageDateText, 
-                                    ref DTOut, ref year, ref IsRelationship, ref LifeYears);
+                                    ref DTOut, ref year, ref IsAbout, ref EstimateStyle);
 
                                 if (year != 0) {
                                     if (indi.MinBirthYear > year) {
@@ -145,13 +145,13 @@ namespace UGed {
                                     // ExcludeLivingIndividuals.
                                     if (MyFamilies[indi.FamList[idx].FamId].Husband != "?") {
                                         Tools.GetDates(MyIndividuals[MyFamilies[indi.FamList[idx].FamId].Husband]
-                                            .BirthDateText, ref DTOut, ref year, ref IsRelationship,
-                                            ref LifeYears);
+                                            .BirthDateText, ref DTOut, ref year, ref IsAbout,
+                                            ref EstimateStyle);
                                     }
                                 } else if (MyFamilies[indi.FamList[idx].FamId].Wife != "?") {
                                     Tools.GetDates(MyIndividuals[MyFamilies[indi.FamList[idx].FamId].Wife]
-                                        .BirthDateText, ref DTOut, ref year, ref IsRelationship,
-                                        ref LifeYears);
+                                        .BirthDateText, ref DTOut, ref year, ref IsAbout,
+                                        ref EstimateStyle);
                                 }
 
                                 if (year != 0) {
@@ -182,12 +182,12 @@ namespace UGed {
                                     // real spouse.
                                     if (indi.Sex == "F") {
                                         Tools.GetDates(MyIndividuals[MyFamilies[indi.FamList[idx].FamId].Husband]
-                                            .DeathDateText, ref DTOut, ref year, ref IsRelationship,
-                                            ref LifeYears);
+                                            .DeathDateText, ref DTOut, ref year, ref IsAbout,
+                                            ref EstimateStyle);
                                     } else {
                                         Tools.GetDates(MyIndividuals[MyFamilies[indi.FamList[idx].FamId].Wife]
-                                            .DeathDateText, ref DTOut, ref year, ref IsRelationship,
-                                            ref LifeYears);
+                                            .DeathDateText, ref DTOut, ref year, ref IsAbout,
+                                            ref EstimateStyle);
                                     }
 
                                     if (year != 0) {
@@ -210,7 +210,7 @@ namespace UGed {
                                     // heads, so the cost grows with families times children.
                                     if (child.FamilyID == indi.FamList[idx].FamId) {
                                         Tools.GetDates(MyIndividuals[child.ChildID].BirthDateText, ref DTOut,
-                                            ref year, ref IsRelationship, ref LifeYears);
+                                            ref year, ref IsAbout, ref EstimateStyle);
 
                                         if (year != 0) {
                                             if (indi.MinBirthYear > year) {
@@ -275,7 +275,7 @@ namespace UGed {
                             if (childRec != null) {
                                 if (MyFamilies[childRec.FamilyID].Husband != "?") {
                                     Tools.GetDates(MyIndividuals[MyFamilies[childRec.FamilyID].Husband].BirthDateText,
-                                        ref DTOut, ref year, ref IsRelationship, ref LifeYears);
+                                        ref DTOut, ref year, ref IsAbout, ref EstimateStyle);
 
                                     if (year != 0) {
                                         if (indi.MinBirthYear < year) {
@@ -291,7 +291,7 @@ namespace UGed {
                                         }
                                     }
                                     Tools.GetDates(MyIndividuals[MyFamilies[childRec.FamilyID].Husband].DeathDateText,
-                                        ref DTOut, ref year, ref IsRelationship, ref LifeYears);
+                                        ref DTOut, ref year, ref IsAbout, ref EstimateStyle);
 
                                     if (year != 0) {
                                         if (indi.MaxBirthYear > year) {
@@ -310,7 +310,7 @@ namespace UGed {
 
                                 if (MyFamilies[childRec.FamilyID].Wife != "?") {
                                     Tools.GetDates(MyIndividuals[MyFamilies[childRec.FamilyID].Wife].BirthDateText,
-                                        ref DTOut, ref year, ref IsRelationship, ref LifeYears);
+                                        ref DTOut, ref year, ref IsAbout, ref EstimateStyle);
 
                                     if (year != 0) {
                                         if (indi.MinBirthYear < year) {
@@ -339,7 +339,7 @@ namespace UGed {
                                     }
 
                                     Tools.GetDates(MyIndividuals[MyFamilies[childRec.FamilyID].Wife].DeathDateText,
-                                        ref DTOut, ref year, ref IsRelationship, ref LifeYears);
+                                        ref DTOut, ref year, ref IsAbout, ref EstimateStyle);
 
                                     if (year != 0) {
                                         if (indi.MaxBirthYear > year) {
@@ -445,9 +445,8 @@ namespace UGed {
         public void ExcludeLivingIndividuals() {
             DateTime DTOut = new DateTime();
             int year = 0;
-            bool IsRelationship = false;
-            int LifeYears = 0;
-            Tools _T = new Tools();
+            bool IsAbout = false;
+            int EstimateStyle = 0;
 
             string famKey;
             int famIdx;
@@ -464,7 +463,7 @@ namespace UGed {
             for (indiIdx = MyIndividuals.Count - 1; indiIdx >= 0; indiIdx--) {
                 if (MyIndividuals[indiIdx].BirthDateText.Length != 0) {
                     Tools.GetDates(MyIndividuals[indiIdx].BirthDateText, ref DTOut, ref year, ref
-                        IsRelationship, ref LifeYears);
+                        IsAbout, ref EstimateStyle);
                     // The year compared here may come from estimated "(calc)" text written by
                     // EstimateBirthDates, not only from a recorded date.
                     if (year > cutOff) {

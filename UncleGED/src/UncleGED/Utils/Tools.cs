@@ -62,7 +62,7 @@ namespace UncleGED.Utils
         {
             int i, j;
             // "0" means no slash year was captured.
-            string sAlpha = "0";
+            string sSlashYear = "0";
 	        StringFunctions StringUtils = new StringFunctions();
 
             dtActualDate = DateTime.FromOADate(0); 
@@ -92,7 +92,7 @@ namespace UncleGED.Utils
                 for (i = j; i >= 1; i--) {
                     if (StringUtils.Mid(sDateText, i, 1) == "/" || StringUtils.Mid(sDateText, i, 1) == "\\") {
                         if (i > 4) {
-                            sAlpha = StringUtils.Mid(sDateText, i - 4, 4);
+                            sSlashYear = StringUtils.Mid(sDateText, i - 4, 4);
                             bIsAbout = true;
                             iEstimateStyle = 1;
                             break;
@@ -177,19 +177,19 @@ namespace UncleGED.Utils
                     iEstimateStyle = 6;
                 }
 
-                // "0" means no slash year was captured; sAlpha may hold any four characters.
-                if (sAlpha == "0") {
+                // "0" means no slash year was captured; sSlashYear may hold any four characters.
+                if (sSlashYear == "0") {
                     // not a liberal dating date, AFT date, or BEF date
-                    sAlpha = StringUtils.Right(sDateText, 4);
+                    sSlashYear = StringUtils.Right(sDateText, 4);
                     try {
-                        if (Convert.ToInt32(sAlpha) != 0) {
-                            sDateText = sAlpha;
+                        if (Convert.ToInt32(sSlashYear) != 0) {
+                            sDateText = sSlashYear;
                         }
                     } catch {
                         // no action required...
                     }
                 } else {
-                    sDateText = sAlpha;
+                    sDateText = sSlashYear;
                 }
 
                 // Runs only when no qualifier branch produced a parseable date. A non-numeric tail
