@@ -126,7 +126,6 @@ namespace UGed
             AllIndi = new System.Collections.SortedList(count);
             AllIndi.Clear();
 
-            const char dq = '\"';
             DateTime now = DateTime.Now;
             // Changes newer than 90 days before generation are shown in bold when HiLiteMostRecent
             // is set.
@@ -142,7 +141,7 @@ namespace UGed
                 if (refStr == "") refStr = "_";
                 // Each row begins with an anchor named after the uppercased surname, or "_" when
                 // the surname is blank.
-                alpha[i] = string.Format("<div id={0}{1}{0}></div>", dq, SecurityElement.Escape(refStr));
+                alpha[i] = string.Format("<div id={0}{1}{0}></div>", QUOTE, SecurityElement.Escape(refStr));
 
                 cbTitle = SecurityElement.Escape(sf.UCase(currentIndi.Surname)) + ", " + SecurityElement.Escape(currentIndi.Forenames);
                 if (currentIndi.Suffix != "") {
