@@ -56,7 +56,7 @@ namespace UGed
 			try
 			{
 				ToLastFam = MyFamilies.Count;
-				qm = System.Convert.ToChar(34);
+				qm = '"';
 				if (m_cfg.CreateListReport)
 				{
 					string ListPath = m_cfg.HtmlPath+"\\list.txt";

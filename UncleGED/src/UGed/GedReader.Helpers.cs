@@ -285,14 +285,14 @@ namespace UGed
             }
         }
 
-        private string SecondsToHMS(Int32 lSeconds)
+        private string SecondsToHMS(int lSeconds)
         {
             string sHour;
             string sMinute;
             string sSeconds;
-            Int32 lHours;
-            Int32 lMinutes;
-            Int32 lRemainder;
+            int lHours;
+            int lMinutes;
+            int lRemainder;
             if (lSeconds >= (60 * 60))
             {
                 lHours = lSeconds / 60 / 60;
@@ -688,7 +688,7 @@ namespace UGed
 		private void SetOwnFamilyFlag()
 		{
             int iCnt = 0;
-            Int32 lProgressBarMax;
+            int lProgressBarMax;
             lProgressBarMax = MyChildren.Count;
             foreach(Child ch in MyChildren)
             {
@@ -783,19 +783,19 @@ namespace UGed
             }
             switch (iOption)
             {
-                case 0:
+                case GET_DRIVE:
                     sPart = sDrive;
 			        break;
 
-                case 1:
+                case GET_DIRECTORY:
                     sPart = sPath;
                     break;
 
-                case 2:
+                case GET_FILENAME:
                     sPart = sFilename;
                     break;
 
-                case 3:
+                case GET_EXTENSION:
                     sPart = sExt;
                     break;
                 default:
@@ -831,7 +831,7 @@ namespace UGed
             int x;
             int mcount;
             DateTime dtDate;
-            Int32 iYear=0;
+            int iYear=0;
             int iCount;
             string sDate;
             string relString;

@@ -40,7 +40,7 @@ namespace UncleGED
       string sOtherID;
       int iTestFile;
       // Character 34 is the double quote, used around href values.
-      char dq = System.Convert.ToChar(34);
+      char dq = '"';
 
       MyTimeLineEntries = new TimeLineEntries();
 
@@ -766,7 +766,7 @@ namespace UncleGED
       string _ref;
       string sHTML;
       string husbandName, wifeName;
-      char dq = System.Convert.ToChar(34);
+      char dq = '"';
 
       // iCnt is used to add text before the link
 
