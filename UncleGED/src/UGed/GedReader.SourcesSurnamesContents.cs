@@ -29,7 +29,7 @@ public partial class GedReader
           System.IO.FileStream Stream;
           char             q;
 
-          // Character 34 is the double quote used around attribute values.
+          // The double quote used around attribute values.
           q = '"';
           nSources = MySources.Count;
 			if (nSources == 0)

@@ -27,8 +27,8 @@ namespace UGed
 			StreamWriter sw;
 			char wquote;
 		
-			float fpi;
-			float fpm;
+			float fSourcesPerPerson;
+			float fNotesPerPerson;
 
 			int missingbirthdateCount;
 			int missingdeathdateCount;
@@ -41,7 +41,7 @@ namespace UGed
 			
 			float fValue;
 
-			MoreStats mst = new MoreStats();
+			MoreStats mst;
 			wquote = '\"';
 
 			missingbirthdateCount = 0;
@@ -69,7 +69,7 @@ namespace UGed
 
 			// FileMode.Create replaces any statistics page left by an earlier build.
 			fs = new FileStream(fName, FileMode.Create);
-			sw = new StreamWriter((Stream) fs);
+			sw = new StreamWriter(fs);
 
 			WriteHtmlHeader(sw, m_cfg.StatsPageTitle);
 
@@ -161,10 +161,10 @@ namespace UGed
 			{
 				// Only the notes count is checked here; the individual count is the divisor. For
 				// example, 50 notes and 200 people give 0.25.
-				fpm = (float) MyNotes.Count / (float) MyIndividuals.Count;
+				fNotesPerPerson = (float) MyNotes.Count / (float) MyIndividuals.Count;
 				sw.WriteLine("<tr>");
 				sw.WriteLine("<td width=" + wquote + "25%" + wquote + ">Notes / Individuals:</td>");
-				sw.WriteLine("<td width=" + wquote + "75%" + wquote + ">" + fpm.ToString("#,##0.00;;;Nil") + "</td>");
+				sw.WriteLine("<td width=" + wquote + "75%" + wquote + ">" + fNotesPerPerson.ToString("#,##0.00;;;Nil") + "</td>");
 				sw.WriteLine("</tr>");
 			}
 			else
@@ -177,10 +177,10 @@ namespace UGed
 
 			if (MySources.Count > 0)
 			{
-				fpi = (float) MySources.Count / (float) MyIndividuals.Count;
+				fSourcesPerPerson = (float) MySources.Count / (float) MyIndividuals.Count;
 				sw.WriteLine("<tr>");
 				sw.WriteLine("<td width=" + wquote + "25%" + wquote + ">Sources / Individuals:</td>");
-				sw.WriteLine("<td width=" + wquote + "75%" + wquote + ">" + fpi.ToString("#,##0.00;;;Nil") + "</td>");
+				sw.WriteLine("<td width=" + wquote + "75%" + wquote + ">" + fSourcesPerPerson.ToString("#,##0.00;;;Nil") + "</td>");
 				sw.WriteLine("</tr>");
 			}
 			else

@@ -39,7 +39,7 @@ namespace UncleGED
       string sLinkPage2 = "";
       string sOtherID;
       int iTestFile;
-      // Character 34 is the double quote, used around href values.
+      // The double quote, used around href values.
       char dq = '"';
 
       MyTimeLineEntries = new TimeLineEntries();
