@@ -485,8 +485,7 @@ namespace UncleGED
       sResult = sString.Replace(sChar, " ");
       if (!bReplaceWithSpace)
       {
-        string sBackIng = sResult.Replace(" ", "");
-        sResult = sBackIng;
+        sResult = sResult.Replace(" ", "");
       }
       return sResult;
     }
@@ -565,10 +564,10 @@ namespace UncleGED
       int iMaxFams = MyFamilies.Count;
 
       int iCnt = 0;
-      String sBurnt = "0";
+      String sFamID = "0";
       Double dChildrensCount = 0;
 
-      Statistics The_Maths;
+      Statistics ChildStats;
 
       DateTime iBirth, iDeath;
       iBirth = new DateTime();
@@ -579,25 +578,25 @@ namespace UncleGED
 
       int iLatestForChronology = 0;
 
-      The_Maths = new Statistics();
+      ChildStats = new Statistics();
       for (iCnt = 0; iCnt <= iMaxFams - 1; iCnt++)
       {
-        sBurnt = MyFamilies[iCnt].ID;
+        sFamID = MyFamilies[iCnt].ID;
         dChildrensCount = 0;
         // Families with no children still add 0 and so lower the mean. Each family scans the whole
         // child list.
         foreach (Child ch in MyChildren)
         {
-          if (ch.FamilyID == sBurnt)
+          if (ch.FamilyID == sFamID)
           {
             dChildrensCount = dChildrensCount + 1;
           }
         }
-        The_Maths.Add(dChildrensCount);
+        ChildStats.Add(dChildrensCount);
       }
-      ReturnStats.AvgNumChildrenPerFamily = The_Maths.Mean;
+      ReturnStats.AvgNumChildrenPerFamily = ChildStats.Mean;
 
-      The_Maths = new Statistics();
+      ChildStats = new Statistics();
 
       // count individuals BORN in month of year
 
@@ -744,11 +743,11 @@ namespace UncleGED
         if (BornMonth != 0 && DiedMonth != 0)
         {
           // calc years at death
-          The_Maths.Add(DiedMonth - BornMonth);
+          ChildStats.Add(DiedMonth - BornMonth);
         }
       }
 
-      ReturnStats.AvgAgeAtDeath = The_Maths.Mean;
+      ReturnStats.AvgAgeAtDeath = ChildStats.Mean;
 
       return ReturnStats;
     }

@@ -220,7 +220,7 @@ namespace UncleGED
             string sResult;
             int On = 0;
             string Before = "";
-            bool Two_Dates = false;
+            bool bHasAnd = false;
             string Work = StripChar(sData, ".", true);
             sResult = sf.Trim(Work);
             // The qualifier checks run in sequence, each on the result of the one before. ABT, BEF
@@ -274,9 +274,9 @@ namespace UncleGED
                 sResult = sResult.Replace("-", "AND");
                 On = sf.InStr(Work, "AND");
                 if (On != 0)
-                    Two_Dates = true;
+                    bHasAnd = true;
                 else
-                    Two_Dates = false;
+                    bHasAnd = false;
     
                 // On is a 1-based position of "AND" in Work. Mid starts at 5 to skip "BET ". For
                 // "BET 1900 AND 1910", On is 10, so Mid(sResult, 5, 5) gives "1900" after
@@ -302,11 +302,11 @@ namespace UncleGED
                         sResult = ExpandMonthName(sResult);
                     }
                 }
-                if (On > 0 && Two_Dates == false)
+                if (On > 0 && bHasAnd == false)
                     Before = sf.Trim(sf.Right(Work, sf.Len(Work) - On));
                 else if (On > 0)
                 {
-                    if (Two_Dates == true)
+                    if (bHasAnd == true)
                         Before = sf.Trim(sf.Right(Work, sf.Len(Work) - (On + 2)));
                 }
                 if (sf.IsDate(Before))

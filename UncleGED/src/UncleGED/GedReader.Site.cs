@@ -486,10 +486,10 @@ namespace UncleGED
  			string fatherId = "";
 			string motherId = "";
 
-			string buggy = string.Format("Person ID=:{0} Generation:={1} AncestorNumber:={2}", 
+			string debugMsg = string.Format("Person ID=:{0} Generation:={1} AncestorNumber:={2}", 
 				PersonId, Generation, AncestorNumber);
 
-			FireDebugMessage(buggy);
+			FireDebugMessage(debugMsg);
 
 			// MyChildren is keyed on the family ID joined to the person ID. A lookup that throws
 			// is treated as the person having no recorded parents, and that ends this branch.
