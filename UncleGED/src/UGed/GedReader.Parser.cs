@@ -27,7 +27,7 @@ namespace UGed
 				return;
 			}
 
-			int i = 0;
+			int level = 0;
 			string tag = "";
 			string temp = "";
 
@@ -78,7 +78,7 @@ namespace UGed
 			{
 				// The level must be an integer. A parse failure is rethrown as a plain Exception
 				// carrying the parse message.
-				i = int.Parse(sArray[i_lb++]);
+				level = int.Parse(sArray[i_lb++]);
 			}
 			catch (Exception e)
 			{
@@ -125,20 +125,20 @@ namespace UGed
 			// _tag2 and _tag1 hold the tags at levels 2 and 1 for the current branch. A line at a
 			// shallower level clears the deeper slot, and lines at level 3 or more leave both as
 			// they are. Later branches test them to see whether a line sits under a SOUR citation.
-			if (i == 2)
+			if (level == 2)
 			{
 				_tag2 = tag;
 			}
-			else if (i < 2)
+			else if (level < 2)
 			{
 				_tag2 = "";
 			}
 
-			if (i == 1)
+			if (level == 1)
 			{
 				_tag1 = tag;
 			}
-			else if (i < 1)
+			else if (level < 1)
 			{
 				_tag1 = "";
 			}
@@ -146,7 +146,7 @@ namespace UGed
 			// A level-0 line opens a new record. Every record type except HEAD resets _currevent
 			// to 0, which restarts event numbering and keeps DATE and PLAC lines from reaching
 			// events of the previous record.
-			if (i == 0)
+			if (level == 0)
 			{
 				_isevent = false;
 
@@ -219,7 +219,7 @@ namespace UGed
 			// only by the event tags below, so notes and continuations after a non-event level-1
 			// tag are not attached to the last event. EventType and _currevent are not cleared,
 			// and DATE and PLAC route by them.
-			if (i == 1)
+			if (level == 1)
 			{
 				_taglevel1 = tag;
 				_isevent = false;
@@ -291,7 +291,7 @@ namespace UGed
 				case "ADDR":
 					// Only a level-1 address belongs to the individual. Deeper ADDR lines, such as
 					// one under an event, are ignored.
-					if (i == 1)
+					if (level == 1)
 					{
 						if (RecType == RecordTypes.rtINDI)
 						{
@@ -1134,7 +1134,7 @@ namespace UGed
 					// slash cuts that to "Smith", and the comma moves "Jr" into Suffix. Text after
 					// the closing slash is dropped. With no slash the whole value stays as
 					// Surname.
-					if (i == 1 && RecType == RecordTypes.rtINDI)
+					if (level == 1 && RecType == RecordTypes.rtINDI)
 					{
 						if (MyIndividuals[_xrefid].GotName == false)
 						{
